@@ -1,0 +1,6 @@
+namespace CALVILIO.POS.ServerCfgApplication.DataLoaders
+{
+    public partial class Sample : DataBuilder
+    {
+    }
+}

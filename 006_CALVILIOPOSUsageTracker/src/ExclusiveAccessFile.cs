@@ -1,0 +1,33 @@
+using System.IO;
+
+namespace CALVILIO.POS.UsageTracker 
+{
+    /// <summary>
+    /// All access to the tracking file goes through here with FileShare.None, so a reader and a
+    /// writer in different processes cannot interleave; the loser gets an IOException and callers
+    /// retry.
+    /// </summary>
+    static class ExclusiveAccessFile
+    {
+        public static Stream OpenRead(string filename)
+        {
+            return new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None);
+        }
+
+        public static Stream OpenWrite(string filename)
+        {
+            // OpenOrCreate does not truncate, so writing shorter content than the existing file
+            // leaves the old tail in place.
+            return new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+        }
+
+        public static string ReadAllText(string filename)
+        {
+            using (Stream stream = ExclusiveAccessFile.OpenRead(filename))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    }
+}
