@@ -16,9 +16,8 @@ namespace CALVILIO.POS.UsageTracker
 
         public static Stream OpenWrite(string filename)
         {
-            // OpenOrCreate does not truncate, so writing shorter content than the existing file
-            // leaves the old tail in place.
-            return new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
+            // Create truncates, so a shorter record leaves none of the old content behind.
+            return new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
         }
 
         public static string ReadAllText(string filename)
