@@ -1,0 +1,13 @@
+namespace CALVILIO.POS.Common.Warehouse
+{
+    /// <summary>A variation changes one warehouse's stock; a transfer moves stock between two.</summary>
+    public enum StockChangeType
+    {
+        Variation = 0,
+        Transfer = 1
+    }
+
+    public enum ProductExportFormat
+    {
+    }
+}
