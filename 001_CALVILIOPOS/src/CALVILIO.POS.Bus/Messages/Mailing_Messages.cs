@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using CALVILIO.POS.Bus.BusEngine;
+using CALVILIO.POS.Bus.Common.DTOs;
+using CALVILIO.POS.Bus.Common.Errors;
+using CALVILIO.POS.Bus.Common.Extensions;
+using CALVILIO.POS.Bus.Common.Messages;
+using CALVILIO.POS.Bus.Common.Persistence;
+using CALVILIO.POS.Bus.Exceptions;
+using CALVILIO.POS.Bus.IntegrationServices.Messages;
+using CALVILIO.POS.Bus.Licensing.DTOs;
+using CALVILIO.POS.Bus.Licensing.Messages;
+using CALVILIO.POS.Bus.Mailing.DTOs;
+using CALVILIO.POS.Bus.Printing.DTOs;
+using CALVILIO.POS.Bus.Printing.Messages;
+using CALVILIO.POS.Bus.Reporting.DTOs;
+using CALVILIO.POS.Bus.Reporting.Messages;
+using CALVILIO.POS.Bus.Sales.BusinessDay.DTOs;
+using CALVILIO.POS.Bus.Sales.BusinessDay.Messages;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.DTOs;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.Messages;
+using CALVILIO.POS.Bus.Sales.Catalogue.DTOs;
+using CALVILIO.POS.Bus.Sales.Catalogue.Messages;
+using CALVILIO.POS.Bus.Sales.Restaurant.DTOs;
+using CALVILIO.POS.Bus.Sales.Restaurant.Messages;
+using CALVILIO.POS.Bus.Sales.Tickets.DTOs;
+using CALVILIO.POS.Bus.Sales.Tickets.Messages;
+using CALVILIO.POS.Bus.Security.DTOs;
+using CALVILIO.POS.Bus.Security.Messages;
+using CALVILIO.POS.Bus.Security.Security;
+using CALVILIO.POS.Bus.SystemManagement.DTOs;
+using CALVILIO.POS.Bus.SystemManagement.Messages;
+using CALVILIO.POS.Bus.TicketMigration.DTOs;
+using CALVILIO.POS.Bus.TicketMigration.Messages;
+using CALVILIO.POS.Bus.Warehouse.DTOs;
+using CALVILIO.POS.Bus.Warehouse.Exporting;
+using CALVILIO.POS.Bus.Warehouse.Messages;
+
+namespace CALVILIO.POS.Bus.Mailing.Messages
+{
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DuplicateEmailingRequest : AbstractMessage
+    {
+        public int Id { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DuplicateEmailingResponse : AbstractMessage
+    {
+        public EmailingForEditionDTO Data { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class EditEmailingRequest : AbstractMessage
+    {
+        public int Id { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class EditEmailingResponse : AbstractMessage
+    {
+        public EmailingForEditionDTO Data { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetAllCustomersForEmailingRequest : AbstractMessage
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetAllCustomersForEmailingResponse : AbstractMessage
+    {
+        public CustomerForEmailingDTO[] Customers { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetAllEmailingsRequest : AbstractMessage
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetAllEmailingsResponse : AbstractMessage
+    {
+        public EmailingInListDTO[] All { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetEmailingStatsRequest : AbstractMessage
+    {
+        public int EmailingId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetEmailingStatsResponse : AbstractMessage
+    {
+        public EmailingStatsDTO Stats { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SaveEmailingRequest : AbstractMessage
+    {
+        public EmailingForEditionDTO Data { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SaveEmailingResponse : AbstractMessage
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SendEmailingTestRequest : AbstractMessage
+    {
+        public EmailingForEditionDTO Emailing { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SendEmailingTestResponse : AbstractMessage
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class StartEmailingRequest : AbstractMessage
+    {
+        public int[] CustomerIds { get; set; }
+        public int EmailingId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class StartEmailingResponse : AbstractMessage
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ValidateEmailingRequest : AbstractMessage
+    {
+        public EmailingForEditionDTO Data { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ValidateEmailingResponse : AbstractMessage
+    {
+        public NotificationDTO Notification { get; set; }
+    }
+}

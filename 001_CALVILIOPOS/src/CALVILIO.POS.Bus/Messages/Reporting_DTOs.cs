@@ -1,0 +1,542 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using CALVILIO.POS.Bus.BusEngine;
+using CALVILIO.POS.Bus.Common.DTOs;
+using CALVILIO.POS.Bus.Common.Errors;
+using CALVILIO.POS.Bus.Common.Extensions;
+using CALVILIO.POS.Bus.Common.Messages;
+using CALVILIO.POS.Bus.Common.Persistence;
+using CALVILIO.POS.Bus.Exceptions;
+using CALVILIO.POS.Bus.IntegrationServices.Messages;
+using CALVILIO.POS.Bus.Licensing.DTOs;
+using CALVILIO.POS.Bus.Licensing.Messages;
+using CALVILIO.POS.Bus.Mailing.DTOs;
+using CALVILIO.POS.Bus.Mailing.Messages;
+using CALVILIO.POS.Bus.Printing.DTOs;
+using CALVILIO.POS.Bus.Printing.Messages;
+using CALVILIO.POS.Bus.Reporting.Messages;
+using CALVILIO.POS.Bus.Sales.BusinessDay.DTOs;
+using CALVILIO.POS.Bus.Sales.BusinessDay.Messages;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.DTOs;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.Messages;
+using CALVILIO.POS.Bus.Sales.Catalogue.DTOs;
+using CALVILIO.POS.Bus.Sales.Catalogue.Messages;
+using CALVILIO.POS.Bus.Sales.Restaurant.DTOs;
+using CALVILIO.POS.Bus.Sales.Restaurant.Messages;
+using CALVILIO.POS.Bus.Sales.Tickets.DTOs;
+using CALVILIO.POS.Bus.Sales.Tickets.Messages;
+using CALVILIO.POS.Bus.Security.DTOs;
+using CALVILIO.POS.Bus.Security.Messages;
+using CALVILIO.POS.Bus.Security.Security;
+using CALVILIO.POS.Bus.SystemManagement.DTOs;
+using CALVILIO.POS.Bus.SystemManagement.Messages;
+using CALVILIO.POS.Bus.TicketMigration.DTOs;
+using CALVILIO.POS.Bus.TicketMigration.Messages;
+using CALVILIO.POS.Bus.Warehouse.DTOs;
+using CALVILIO.POS.Bus.Warehouse.Exporting;
+using CALVILIO.POS.Bus.Warehouse.Messages;
+
+namespace CALVILIO.POS.Bus.Reporting.DTOs
+{
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CashTransactionDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CashTransactionsReportDTO
+    {
+        public string BusinessName { get; set; }
+        public CashTransactionDTO[] CashTransactions { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CustomerPurchasesDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CustomerPurchasesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public CustomerPurchasesDTO[] Purchases { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DailyFiscalSummaryDTO
+    {
+        public DateTime BusinessDay { get; set; }
+        public int GrossAmount { get; set; }
+        public int NetAmount { get; set; }
+        public int Number { get; set; }
+        public SerieDTO Serie { get; set; }
+        public int SurchargeAmount { get; set; }
+        public decimal SurchargeRate { get; set; }
+        public int TaxAmount { get; set; }
+        public decimal VatRate { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DailyFiscalSummaryReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public DailyFiscalSummaryDTO[] Summaries { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DeliveryNotesSummaryDTO
+    {
+        public int DeliveryNotesCount { get; set; }
+        public string[] Descriptions { get; set; }
+        public DateTime FromBusinessDay { get; set; }
+        public bool IncludeSummaryDeliveryNotes { get; set; }
+        public DateTime ToBusinessDay { get; set; }
+        public decimal TotalGrossAmount { get; set; }
+        public decimal TotalNetAmount { get; set; }
+        public decimal TotalPendingAmount { get; set; }
+        public decimal TotalPrepaidAmount { get; set; }
+        public decimal TotalSurchargeAmount { get; set; }
+        public decimal TotalTaxAmount { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DiscountsByUserAndProductDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DiscountsByUserAndProductReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public DiscountsByUserAndProductDTO[] Discounts { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DiscountsByUserAndTypeDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DiscountsByUserAndTypeReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public DiscountsByUserAndTypeDTO[] Discounts { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class FileContentDTO
+    {
+        public byte[] Data { get; set; }
+        public string FileName { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GlobalSalesDTO
+    {
+        public int GrossAmount { get; set; }
+        public int NetAmount { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GlobalSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public int NumberOfTickets { get; set; }
+        public GlobalSalesDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+        public int TotalGrossAmount { get; set; }
+        public int TotalNetAmount { get; set; }
+        public VatSaleDTO[] VatSales { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class InvitationsByBusinessDayDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class InvitationsByBusinessDayReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public InvitationsByBusinessDayDTO[] Invitations { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class InvoiceByCustomerDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class InvoicesByCustomerReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public InvoiceByCustomerDTO[] Invoices { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class InvoicesSummaryDTO
+    {
+        public int BasicInvoicesCount { get; set; }
+        public int BasicRefundCount { get; set; }
+        public string[] Descriptions { get; set; }
+        public DateTime FromBusinessDay { get; set; }
+        public bool IncludeSummaryTickets { get; set; }
+        public int StandardInvoicesCount { get; set; }
+        public int StandardRefundCount { get; set; }
+        public DateTime ToBusinessDay { get; set; }
+        public decimal TotalGrossAmount { get; set; }
+        public decimal TotalNetAmount { get; set; }
+        public decimal TotalSurchargeAmount { get; set; }
+        public decimal TotalTaxAmount { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class LotInReportDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class LotsReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public LotInReportDTO[] Lots { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class MajorGroupSalesDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class MajorGroupSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public MajorGroupSalesDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PaymentMethodSalesDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PaymentMethodSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public PaymentMethodSalesDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PriceListSalesDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PriceListSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public PriceListSalesDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductPurchasesAndSalesDTO
+    {
+        public decimal PurchasedGrossAmount { get; set; }
+        public decimal PurchasedNetAmount { get; set; }
+        public decimal SoldGrossAmount { get; set; }
+        public decimal SoldNetAmount { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductPurchasesAndSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public int GrossAmountBalance { get; set; }
+        public int NetAmountBalance { get; set; }
+        public ProductPurchasesAndSalesDTO[] PurchasesAndSales { get; set; }
+        public DateTime To { get; set; }
+        public int TotalGrossPurchases { get; set; }
+        public int TotalGrossSales { get; set; }
+        public int TotalNetPurchases { get; set; }
+        public int TotalNetSales { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByCategoryDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByCategoryReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductSalesByCategoryDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByCustomerDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByCustomerReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductSalesByCustomerDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByOfferDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByOfferReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductSalesByOfferDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByTimeFrameDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByTimeFrameReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductSalesByTimeFrameDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByUserDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesByUserReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductSalesByUserDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductSalesDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductStocksDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductStocksReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ProductStocksDTO[] Stocks { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ScaleSaleItemDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SupplierPurchasesDTO
+    {
+        public decimal GrossPurchases { get; set; }
+        public int IncomingDeliveryNoteCount { get; set; }
+        public decimal NetPurchases { get; set; }
+        public int SupplierId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SupplierPurchasesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public SupplierPurchasesDTO[] Purchases { get; set; }
+        public DateTime To { get; set; }
+        public int TotalGrossPurchases { get; set; }
+        public int TotalIncomingDeliveryNoteCount { get; set; }
+        public int TotalNetPurchases { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class TicketsByTimeFrameDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class TicketsByTimeFrameReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public TicketsByTimeFrameDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class TimeFrameDTO
+    {
+        public DateTime End { get; set; }
+        public string Name { get; set; }
+        public DateTime Start { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UnpaidScaleSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public ScaleSaleItemDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UserLoginDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UserLoginsReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public UserLoginDTO[] Logins { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UserSalesByTimeFrameDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UserSalesByTimeFrameReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public UserSalesByTimeFrameDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UserSalesDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UserSalesReportDTO
+    {
+        public string BusinessName { get; set; }
+        public string Cif { get; set; }
+        public string FiscalName { get; set; }
+        public DateTime From { get; set; }
+        public UserSalesDTO[] Sales { get; set; }
+        public DateTime To { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class VatSaleDTO
+    {
+    }
+}

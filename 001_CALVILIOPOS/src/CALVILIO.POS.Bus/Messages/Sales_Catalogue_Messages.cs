@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using CALVILIO.POS.Bus.BusEngine;
+using CALVILIO.POS.Bus.Common.DTOs;
+using CALVILIO.POS.Bus.Common.Errors;
+using CALVILIO.POS.Bus.Common.Extensions;
+using CALVILIO.POS.Bus.Common.Messages;
+using CALVILIO.POS.Bus.Common.Persistence;
+using CALVILIO.POS.Bus.Exceptions;
+using CALVILIO.POS.Bus.IntegrationServices.Messages;
+using CALVILIO.POS.Bus.Licensing.DTOs;
+using CALVILIO.POS.Bus.Licensing.Messages;
+using CALVILIO.POS.Bus.Mailing.DTOs;
+using CALVILIO.POS.Bus.Mailing.Messages;
+using CALVILIO.POS.Bus.Printing.DTOs;
+using CALVILIO.POS.Bus.Printing.Messages;
+using CALVILIO.POS.Bus.Reporting.DTOs;
+using CALVILIO.POS.Bus.Reporting.Messages;
+using CALVILIO.POS.Bus.Sales.BusinessDay.DTOs;
+using CALVILIO.POS.Bus.Sales.BusinessDay.Messages;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.DTOs;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.Messages;
+using CALVILIO.POS.Bus.Sales.Catalogue.DTOs;
+using CALVILIO.POS.Bus.Sales.Restaurant.DTOs;
+using CALVILIO.POS.Bus.Sales.Restaurant.Messages;
+using CALVILIO.POS.Bus.Sales.Tickets.DTOs;
+using CALVILIO.POS.Bus.Sales.Tickets.Messages;
+using CALVILIO.POS.Bus.Security.DTOs;
+using CALVILIO.POS.Bus.Security.Messages;
+using CALVILIO.POS.Bus.Security.Security;
+using CALVILIO.POS.Bus.SystemManagement.DTOs;
+using CALVILIO.POS.Bus.SystemManagement.Messages;
+using CALVILIO.POS.Bus.TicketMigration.DTOs;
+using CALVILIO.POS.Bus.TicketMigration.Messages;
+using CALVILIO.POS.Bus.Warehouse.DTOs;
+using CALVILIO.POS.Bus.Warehouse.Exporting;
+using CALVILIO.POS.Bus.Warehouse.Messages;
+
+namespace CALVILIO.POS.Bus.Sales.Catalogue.Messages
+{
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetProductGroupsForSaleRequest : AbstractMessage
+    {
+        public int PosId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetProductGroupsForSaleResponse : AbstractMessage
+    {
+        public ProductGroupForSaleDTO[] ProductGroups { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductAsMainByIdRequest : AbstractMessage
+    {
+        public int PriceListId { get; set; }
+        public int ProductId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductAsMainByIdResponse : AbstractMessage
+    {
+        public ProductForSaleDTO Product { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductByPriceLookUpCodeRequest : AbstractMessage
+    {
+        public int PriceListId { get; set; }
+        public string PriceLookUpCode { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductByPriceLookUpCodeResponse : AbstractMessage
+    {
+        public ProductForSaleDTO Product { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductsByTextRequest : AbstractMessage
+    {
+        public int PriceListId { get; set; }
+        public string Text { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductsByTextResponse : AbstractMessage
+    {
+        public ProductInListDTO[] Products { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductsRequest : AbstractMessage
+    {
+        public int PriceListId { get; set; }
+        public int ProductGroupId { get; set; }
+        public CALVILIO.POS.Common.Ordering.ProductGroupType ProductGroupType { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSaleableProductsResponse : AbstractMessage
+    {
+        public ProductForSaleDTO[] Products { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSizesAndColorsByProductRequest : AbstractMessage
+    {
+        public int ProductId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class GetSizesAndColorsByProductResponse : AbstractMessage
+    {
+        public SizesAndColorsDTO SizesAndColors { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ParseBarcodeRequest : AbstractMessage
+    {
+        public string Barcode { get; set; }
+        public int PriceListId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ParseBarcodeResponse : AbstractMessage
+    {
+        public ParseBarcodeResultDTO[] Result { get; set; }
+    }
+}

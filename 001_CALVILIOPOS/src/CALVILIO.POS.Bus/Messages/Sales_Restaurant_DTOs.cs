@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using CALVILIO.POS.Bus.BusEngine;
+using CALVILIO.POS.Bus.Common.DTOs;
+using CALVILIO.POS.Bus.Common.Errors;
+using CALVILIO.POS.Bus.Common.Extensions;
+using CALVILIO.POS.Bus.Common.Messages;
+using CALVILIO.POS.Bus.Common.Persistence;
+using CALVILIO.POS.Bus.Exceptions;
+using CALVILIO.POS.Bus.IntegrationServices.Messages;
+using CALVILIO.POS.Bus.Licensing.DTOs;
+using CALVILIO.POS.Bus.Licensing.Messages;
+using CALVILIO.POS.Bus.Mailing.DTOs;
+using CALVILIO.POS.Bus.Mailing.Messages;
+using CALVILIO.POS.Bus.Printing.DTOs;
+using CALVILIO.POS.Bus.Printing.Messages;
+using CALVILIO.POS.Bus.Reporting.DTOs;
+using CALVILIO.POS.Bus.Reporting.Messages;
+using CALVILIO.POS.Bus.Sales.BusinessDay.DTOs;
+using CALVILIO.POS.Bus.Sales.BusinessDay.Messages;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.DTOs;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.Messages;
+using CALVILIO.POS.Bus.Sales.Catalogue.DTOs;
+using CALVILIO.POS.Bus.Sales.Catalogue.Messages;
+using CALVILIO.POS.Bus.Sales.Restaurant.Messages;
+using CALVILIO.POS.Bus.Sales.Tickets.DTOs;
+using CALVILIO.POS.Bus.Sales.Tickets.Messages;
+using CALVILIO.POS.Bus.Security.DTOs;
+using CALVILIO.POS.Bus.Security.Messages;
+using CALVILIO.POS.Bus.Security.Security;
+using CALVILIO.POS.Bus.SystemManagement.DTOs;
+using CALVILIO.POS.Bus.SystemManagement.Messages;
+using CALVILIO.POS.Bus.TicketMigration.DTOs;
+using CALVILIO.POS.Bus.TicketMigration.Messages;
+using CALVILIO.POS.Bus.Warehouse.DTOs;
+using CALVILIO.POS.Bus.Warehouse.Exporting;
+using CALVILIO.POS.Bus.Warehouse.Messages;
+
+namespace CALVILIO.POS.Bus.Sales.Restaurant.DTOs
+{
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class AppointmentForEditionDTO
+    {
+        public BuyerCustomerDTO Customer { get; set; }
+        public DateTime Date { get; set; }
+        public CALVILIO.POS.Common.AppointmentStatus[] ExistingStatuses { get; set; }
+        public int Id { get; set; }
+        public string Notes { get; set; }
+        public string Status { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class AppointmentInListDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class BalanceReportOptionsDTO
+    {
+        public bool IncludeDiscrepancyAmount { get; set; }
+        public bool IncludeFamilySales { get; set; }
+        public bool IncludeInvitationsByUser { get; set; }
+        public bool IncludeProductSales { get; set; }
+        public bool IncludeUserSales { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CurrentActionDisplayProfileDTO
+    {
+        public string[] CommonActions { get; set; }
+        public string[] OtherActions { get; set; }
+        public string[] QuickActions { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CustomerDisplayConfigurationDTO
+    {
+        public bool DisplayEnabled { get; set; }
+        public SerialPortConfigurationDTO PortConfig { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class IngredientForRecipeDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class MonthlyAppointmentsDTO
+    {
+        public DateTime[] BusyDays { get; set; }
+        public AppointmentInListDTO[] CurrentAppointments { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class NamedDiscountDTO
+    {
+        public int Id { get; set; }
+        public bool IsAllowed { get; set; }
+        public string Name { get; set; }
+        public decimal Percentage { get; set; }
+        public StyleDTO Style { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PendingSalesOrderDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PointOfSaleStatusDTO
+    {
+        public decimal CurrentAmount { get; set; }
+        public int Id { get; set; }
+        public bool IsClosed { get; set; }
+        public string Name { get; set; }
+        public bool OpenDate { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PriceListDTO
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductForInventoryDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductForPurchaseDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ProductMarginForEditionDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class RecentSaleDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ScaleConfigurationDTO
+    {
+        public SerialPortConfigurationDTO PortConfig { get; set; }
+        public bool ScaleEnabled { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SerialPortConfigurationDTO
+    {
+        public decimal BaudRate { get; set; }
+        public int DataBits { get; set; }
+        public string Handshake { get; set; }
+        public string Parity { get; set; }
+        public string PortName { get; set; }
+        public int StopBits { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SerieDTO
+    {
+        public CALVILIO.POS.Common.Documents.DocumentType DocumentType { get; set; }
+        public int LastNumber { get; set; }
+        public string Name { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class TicketSummaryDTO
+    {
+        public DateTime CreationDate { get; set; }
+        public string CustomerFiscalName { get; set; }
+        public int Id { get; set; }
+        public decimal NetAmount { get; set; }
+        public bool OpenerUser { get; set; }
+        public string PriceListName { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UpdatedProductPriceDTO
+    {
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using CALVILIO.POS.Bus.BusEngine;
+using CALVILIO.POS.Bus.Common.DTOs;
+using CALVILIO.POS.Bus.Common.Errors;
+using CALVILIO.POS.Bus.Common.Extensions;
+using CALVILIO.POS.Bus.Common.Messages;
+using CALVILIO.POS.Bus.Common.Persistence;
+using CALVILIO.POS.Bus.Exceptions;
+using CALVILIO.POS.Bus.IntegrationServices.Messages;
+using CALVILIO.POS.Bus.Licensing.DTOs;
+using CALVILIO.POS.Bus.Licensing.Messages;
+using CALVILIO.POS.Bus.Mailing.DTOs;
+using CALVILIO.POS.Bus.Mailing.Messages;
+using CALVILIO.POS.Bus.Printing.DTOs;
+using CALVILIO.POS.Bus.Printing.Messages;
+using CALVILIO.POS.Bus.Reporting.DTOs;
+using CALVILIO.POS.Bus.Reporting.Messages;
+using CALVILIO.POS.Bus.Sales.BusinessDay.DTOs;
+using CALVILIO.POS.Bus.Sales.BusinessDay.Messages;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.DTOs;
+using CALVILIO.POS.Bus.Sales.Cashdrawer.Messages;
+using CALVILIO.POS.Bus.Sales.Catalogue.DTOs;
+using CALVILIO.POS.Bus.Sales.Catalogue.Messages;
+using CALVILIO.POS.Bus.Sales.Restaurant.DTOs;
+using CALVILIO.POS.Bus.Sales.Restaurant.Messages;
+using CALVILIO.POS.Bus.Sales.Tickets.DTOs;
+using CALVILIO.POS.Bus.Sales.Tickets.Messages;
+using CALVILIO.POS.Bus.Security.Messages;
+using CALVILIO.POS.Bus.Security.Security;
+using CALVILIO.POS.Bus.SystemManagement.DTOs;
+using CALVILIO.POS.Bus.SystemManagement.Messages;
+using CALVILIO.POS.Bus.TicketMigration.DTOs;
+using CALVILIO.POS.Bus.TicketMigration.Messages;
+using CALVILIO.POS.Bus.Warehouse.DTOs;
+using CALVILIO.POS.Bus.Warehouse.Exporting;
+using CALVILIO.POS.Bus.Warehouse.Messages;
+
+namespace CALVILIO.POS.Bus.Security.DTOs
+{
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class AuditMonitorOptionsDTO
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class AuditQueryDTO
+    {
+        public AuditEventType[] Events { get; set; }
+        public bool IsReadOnly { get; set; }
+        public string Name { get; set; }
+        public string OriginalName { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class AvailableUserDTO
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public StyleDTO Style { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PermissionDTO
+    {
+        public string Application { get; set; }
+        public string Description { get; set; }
+        public int Id { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ReopenSalesOrderRequest : AbstractMessage
+    {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class SessionDTO
+    {
+        public string AfterCloseTicketAction { get; set; }
+        public bool AllowCashTransactions { get; set; }
+        public string DeliveryNoteWhenPrint { get; set; }
+        public bool EnableCctvModule { get; set; }
+        public bool EnableEmailingModule { get; set; }
+        public bool EnablePriceListSchedulerModule { get; set; }
+        public bool EnableScaleSystemModule { get; set; }
+        public bool EnableSizingAndColorModule { get; set; }
+        public bool EnableStockModule { get; set; }
+        public bool EnableTraceabilityModule { get; set; }
+        public bool EnableZapperModule { get; set; }
+        public CALVILIO.POS.Common.Documents.InvoiceProfile InvoiceProfile { get; set; }
+        public string InvoiceWhenPrint { get; set; }
+        public bool IsTrainingMode { get; set; }
+        public string LanguageCode { get; set; }
+        public bool MakeBalanceOnCloseDay { get; set; }
+        public CALVILIO.POS.Common.Security.Permission[] Permissions { get; set; }
+        public int PosId { get; set; }
+        public string PosName { get; set; }
+        public string SearchMode { get; set; }
+        public bool ShowLastSaleInLoginView { get; set; }
+        public string TicketWhenPrint { get; set; }
+        public int UserId { get; set; }
+        public string UserName { get; set; }
+        public string UserPassword { get; set; }
+    }
+}
