@@ -296,7 +296,7 @@ namespace CALVILIO.POS.Domain.Documents
 
     public class Invoice : SaleDocument<Invoice>
     {
-        private IList<IInvoiceItem> items = new List<IInvoiceItem>();
+        private IList<InvoiceItem> items = new List<InvoiceItem>();
         private IList<DocumentPayment> payments = new List<DocumentPayment>();
 
         protected Invoice()
@@ -309,7 +309,7 @@ namespace CALVILIO.POS.Domain.Documents
         public virtual int PrintCount { get; set; }
         public virtual TicketType TicketType { get; protected set; }
 
-        public virtual IEnumerable<IInvoiceItem> Items { get { return items; } }
+        public virtual IEnumerable<IInvoiceItem> Items { get { return items.Select(i => i.Target); } }
         public virtual IEnumerable<DocumentPayment> Payments { get { return payments; } }
 
         public virtual DocumentAmount Amount
@@ -353,7 +353,7 @@ namespace CALVILIO.POS.Domain.Documents
             foreach (var item in items)
             {
                 item.Ticket.Freeze();
-                invoice.items.Add(item);
+                invoice.items.Add(item as InvoiceItem ?? new InvoiceItem(item, false));
             }
             invoice.AddPayments(p.Payments, invoice.CreationDate);
             if (p.Save != null)
@@ -378,7 +378,7 @@ namespace CALVILIO.POS.Domain.Documents
 
         public static Invoice Create(CreateInvoiceParams parameters, Ticket ticket)
         {
-            return Build(parameters.Type, parameters, InvoiceContentType.Ticket, new IInvoiceItem[] { new TicketItem(ticket) }, ticket.Customer,
+            return Build(parameters.Type, parameters, InvoiceContentType.Ticket, new IInvoiceItem[] { new InvoiceItem(ticket) }, ticket.Customer,
                 ticket.PriceList.TicketType);
         }
 
@@ -411,7 +411,7 @@ namespace CALVILIO.POS.Domain.Documents
                 RelatedInvoice = invoice
             };
             foreach (var item in invoice.items)
-                refund.items.Add(new RefundItem(item));
+                refund.items.Add(new InvoiceItem(item, true));
             foreach (var payment in parameters.Payments)
                 refund.payments.Add(new DocumentPayment(parameters.Pos, refund.CreationDate, payment.Method, payment.Amount, 0m, false,
                     payment.ExtraInformation));
@@ -425,7 +425,7 @@ namespace CALVILIO.POS.Domain.Documents
         {
             var p = new CreateInvoiceParams(parameters.Type, parameters.SerialNumber, parameters.BusinessDay, parameters.Pos, parameters.User,
                 parameters.Payments);
-            var item = new RefundItem(new TicketItem(ticket));
+            var item = new InvoiceItem(new InvoiceItem(ticket), true);
             return Build(parameters.Type, p, InvoiceContentType.Ticket, new IInvoiceItem[] { item }, ticket.Customer, ticket.PriceList.TicketType);
         }
 
@@ -435,26 +435,57 @@ namespace CALVILIO.POS.Domain.Documents
             AddPayments(amounts, SystemTime.Now());
             DomainEvents.Raise(new InvoicePaymentChangedEvent(this));
         }
+    }
 
-        private class TicketItem : IInvoiceItem
+    // An invoice's line as stored: the ticket it bills and, for a delivery-note invoice, the note; a
+    // refund's line gives back the amounts of the line it refunds.
+    public class InvoiceItem : IInvoiceItem
+    {
+        protected InvoiceItem()
         {
-            public TicketItem(Ticket ticket) { Ticket = ticket; }
-            public int Id { get { return Ticket.Id; } }
-            public Ticket Ticket { get; private set; }
-            public DocumentAmount Amount { get { return Ticket.Amount; } }
         }
 
-        private class RefundItem : IInvoiceItem
+        public InvoiceItem(Ticket ticket)
         {
-            private readonly IInvoiceItem original;
-            public RefundItem(IInvoiceItem original) { this.original = original; }
-            public int Id { get { return original.Id; } }
-            public Ticket Ticket { get { return original.Ticket; } }
+            Ticket = ticket;
+        }
 
-            public DocumentAmount Amount
+        public InvoiceItem(IInvoiceItem original, bool isRefund)
+        {
+            var stored = original as InvoiceItem;
+            Ticket = original.Ticket;
+            DeliveryNote = stored != null ? stored.DeliveryNote : original as DeliveryNote;
+            IsRefund = isRefund || (stored != null && stored.IsRefund);
+        }
+
+        public virtual Ticket Ticket { get; protected set; }
+        public virtual DeliveryNote DeliveryNote { get; protected set; }
+        public virtual bool IsRefund { get; protected set; }
+
+        public virtual int Id
+        {
+            get { return DeliveryNote != null ? DeliveryNote.Id : Ticket.Id; }
+        }
+
+        // 'D' for a delivery note's line, 'T' for a ticket's.
+        public virtual string ItemType
+        {
+            get { return DeliveryNote != null ? "D" : "T"; }
+        }
+
+        public virtual DocumentAmount Amount
+        {
+            get
             {
-                get { return new DocumentAmount(original.Amount.Taxes.Select(t => new TaxAmount(t.VatRate, t.SurchargeRate, -t.Gross))); }
+                var amount = Ticket.Amount;
+                return IsRefund ? new DocumentAmount(amount.Taxes.Select(t => new TaxAmount(t.VatRate, t.SurchargeRate, -t.Gross))) : amount;
             }
+        }
+
+        // What Invoice.Items hands out: the delivery note itself for a delivery-note line, else this line.
+        public virtual IInvoiceItem Target
+        {
+            get { return !IsRefund && DeliveryNote != null ? (IInvoiceItem)DeliveryNote : this; }
         }
     }
 

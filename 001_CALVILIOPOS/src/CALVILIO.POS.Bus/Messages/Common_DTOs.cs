@@ -77,7 +77,7 @@ namespace CALVILIO.POS.Bus.Common.DTOs
         public bool IsAlive { get; set; }
         public int[] PosIds { get; set; }
         public DateTime UTCTime { get; set; }
-        public bool UserCount { get; set; }
+        public int UserCount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

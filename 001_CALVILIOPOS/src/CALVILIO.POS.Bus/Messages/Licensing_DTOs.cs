@@ -50,7 +50,7 @@ namespace CALVILIO.POS.Bus.Licensing.DTOs
     public class LicenseContainerDTO
     {
         public LicenseDTO[] Licenses { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Licensing.LicenseType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

@@ -59,7 +59,7 @@ namespace CALVILIO.POS.Bus.Licensing.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GrantClientLicensesRequest : AbstractMessage
     {
-        public int MachineId { get; set; }
+        public string MachineId { get; set; }
         public int PosId { get; set; }
     }
 

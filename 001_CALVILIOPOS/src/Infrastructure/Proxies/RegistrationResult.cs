@@ -4,7 +4,7 @@ namespace CALVILIO.POS.Infrastructure.Proxies
     /// XML serialization uses this namespace for these values when exchanging them with the
     /// service.
     /// </summary>
-    [System.Xml.Serialization.XmlType(Namespace = "http://www.calvilio.example/")]
+    [global::System.Xml.Serialization.XmlType(Namespace = "http://www.calvilio.example/")]
     public enum RegistrationResult
     {
         UserCreated,

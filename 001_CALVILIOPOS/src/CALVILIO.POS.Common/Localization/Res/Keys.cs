@@ -1,8 +1,10 @@
 // The text keys the programs name, one class a group; the texts are in Localization/Texts/<language>.txt.
 namespace CALVILIO.POS.Common.Localization.Res
 {
-    public static class Msg
+    public class Msg
     {
+        protected Msg() { }
+
         public static readonly LocalizableString MGS_CAN_IMPORT_MORE_THAN_ONE_PAYMENT_METHO_WHICH_PRINTS_REFUND_VOUCHER = new LocalizableString("MGS_CAN_IMPORT_MORE_THAN_ONE_PAYMENT_METHO_WHICH_PRINTS_REFUND_VOUCHER");
         public static readonly LocalizableString MGS_CHECKING_BACKUP_FOLDER = new LocalizableString("MGS_CHECKING_BACKUP_FOLDER");
         public static readonly LocalizableString MGS_CHECKING_CONNECTION_DB = new LocalizableString("MGS_CHECKING_CONNECTION_DB");
@@ -689,8 +691,10 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString WINDOWS_SERVICE_START_TIMEOUT = new LocalizableString("WINDOWS_SERVICE_START_TIMEOUT");
     }
 
-    public static class Const
+    public class Const
     {
+        protected Const() { }
+
         public static readonly LocalizableString DEFAULT_DATA_LOADER_ADMIN_USER = new LocalizableString("DEFAULT_DATA_LOADER_ADMIN_USER");
         public static readonly LocalizableString DEFAULT_DATA_LOADER_AFTERNOON_TIME_FRAME = new LocalizableString("DEFAULT_DATA_LOADER_AFTERNOON_TIME_FRAME");
         public static readonly LocalizableString DEFAULT_DATA_LOADER_BASIC_DISPLAY_PROFILE = new LocalizableString("DEFAULT_DATA_LOADER_BASIC_DISPLAY_PROFILE");
@@ -1268,8 +1272,10 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString TOY_STORE_DATA_LOADER_ZORRO_JOE = new LocalizableString("TOY_STORE_DATA_LOADER_ZORRO_JOE");
     }
 
-    public static class Doc
+    public class Doc
     {
+        protected Doc() { }
+
         public static readonly LocalizableString ESCPOS_NIF_CIF_L8 = new LocalizableString("ESCPOS_NIF_CIF_L8");
         public static readonly LocalizableString ESCPOS_TYPE_BASIC_INVOICE_L10 = new LocalizableString("ESCPOS_TYPE_BASIC_INVOICE_L10");
         public static readonly LocalizableString ESCPOS_TYPE_BASIC_REFUND_L10 = new LocalizableString("ESCPOS_TYPE_BASIC_REFUND_L10");
@@ -1277,8 +1283,10 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString ESCPOS_TYPE_STANDARD_REFUND_L10 = new LocalizableString("ESCPOS_TYPE_STANDARD_REFUND_L10");
     }
 
-    public static class Cfg
+    public class Cfg
     {
+        protected Cfg() { }
+
         public static readonly LocalizableString ACTIVATE_EMAILING_PAGE_ADDRESS_LBL = new LocalizableString("ACTIVATE_EMAILING_PAGE_ADDRESS_LBL");
         public static readonly LocalizableString ACTIVATE_EMAILING_PAGE_CAPTION_LBL = new LocalizableString("ACTIVATE_EMAILING_PAGE_CAPTION_LBL");
         public static readonly LocalizableString ACTIVATE_EMAILING_PAGE_CONFIGURE_INFO_LBL = new LocalizableString("ACTIVATE_EMAILING_PAGE_CONFIGURE_INFO_LBL");
@@ -1396,8 +1404,10 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString WIZARD_NEXT_BTN = new LocalizableString("WIZARD_NEXT_BTN");
     }
 
-    public static class Menu
+    public class Menu
     {
+        protected Menu() { }
+
         public static readonly LocalizableString EXPIRED_DEMO_ACTIVATE_LICENSE_LBL = new LocalizableString("EXPIRED_DEMO_ACTIVATE_LICENSE_LBL");
         public static readonly LocalizableString EXPIRED_DEMO_ACTIVATE_LICENSE_LNK = new LocalizableString("EXPIRED_DEMO_ACTIVATE_LICENSE_LNK");
         public static readonly LocalizableString EXPIRED_DEMO_BUY_LICENSE_LBL = new LocalizableString("EXPIRED_DEMO_BUY_LICENSE_LBL");
@@ -1409,8 +1419,10 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString EXPIRED_DEMO_REACTIVATE_DEMO_LNK = new LocalizableString("EXPIRED_DEMO_REACTIVATE_DEMO_LNK");
     }
 
-    public static class Common
+    public class Common
     {
+        protected Common() { }
+
         public static readonly LocalizableString CANCEL_BTN = new LocalizableString("CANCEL_BTN");
         public static readonly LocalizableString ERROR = new LocalizableString("ERROR");
         public static readonly LocalizableString OK_BTN = new LocalizableString("OK_BTN");
