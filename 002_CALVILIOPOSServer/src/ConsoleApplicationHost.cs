@@ -1,5 +1,7 @@
 using System;
 using System.Threading;
+using CALVILIO.POS.Server.Services;
+using CALVILIO.POS.Server.Services.Impl;
 
 namespace CALVILIO.POS.Server
 {

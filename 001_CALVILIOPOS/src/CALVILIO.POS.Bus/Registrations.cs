@@ -897,6 +897,11 @@ namespace CALVILIO.POS.Bus.Common.Messages
     [ProtoInclude(990, typeof(global::CALVILIO.POS.Bus.Warehouse.Messages.UpdateCostPricesResponse))]
     [ProtoInclude(991, typeof(global::CALVILIO.POS.Bus.Warehouse.Messages.ValidateLotRequest))]
     [ProtoInclude(992, typeof(global::CALVILIO.POS.Bus.Warehouse.Messages.ValidateLotResponse))]
+    [ProtoInclude(3600, typeof(global::CALVILIO.POS.Bus.Warehouse.Messages.UpdateRegularSuppliersRequest))]
+    [ProtoInclude(3900, typeof(global::CALVILIO.POS.Bus.Reporting.Messages.PrintPartialBalanceReportRequest))]
+    [ProtoInclude(3100, typeof(global::CALVILIO.POS.Bus.SystemManagement.Messages.DeleteFamilyRequest))]
+    [ProtoInclude(3101, typeof(global::CALVILIO.POS.Bus.SystemManagement.Messages.DeletePriceListRequest))]
+    [ProtoInclude(3300, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.CreateDeliveryNoteRequest))]
     public partial class AbstractMessage
     {
     }

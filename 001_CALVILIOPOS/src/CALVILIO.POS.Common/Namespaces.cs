@@ -49,10 +49,3 @@ namespace CALVILIO.POS.Common.Collections
     {
     }
 }
-
-namespace CALVILIO.POS.Common.Mailing
-{
-    internal static class NamespaceMarker
-    {
-    }
-}

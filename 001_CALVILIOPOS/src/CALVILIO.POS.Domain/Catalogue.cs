@@ -198,7 +198,7 @@ namespace CALVILIO.POS.Domain.Catalogue
 
         public virtual string Name { get; set; }
 
-        public virtual IEnumerable<TValue> GetValues()
+        public virtual IList<TValue> GetValues()
         {
             return values.Where(v => !v.IsDeleted).ToArray();
         }
@@ -337,6 +337,11 @@ namespace CALVILIO.POS.Domain.Catalogue
 
         public virtual Product Product { get; protected set; }
         public virtual decimal QuantityInSaleUnit { get; protected set; }
+
+        public virtual decimal QuantityInSaleUnits
+        {
+            get { return QuantityInSaleUnit; }
+        }
     }
 
     public class Recipe : IEnumerable<RecipeItem>
@@ -519,9 +524,11 @@ namespace CALVILIO.POS.Domain.Catalogue
                 regularSuppliers.Add(supplier);
         }
 
-        public virtual IEnumerable<StorageOptions> GetStorageOptions(Warehouse.Warehouse warehouse)
+        /// <summary>The product's options in a warehouse, not by size and color; empty options when none were set.</summary>
+        public virtual StorageOptions GetStorageOptions(Warehouse.Warehouse warehouse)
         {
-            return storageOptions.Where(o => Equals(o.Warehouse, warehouse));
+            return storageOptions.FirstOrDefault(o => Equals(o.Warehouse, warehouse) && (o.Size == null || o.Size.Id == 0) && (o.Color == null || o.Color.Id == 0))
+                ?? new StorageOptions(warehouse, string.Empty, 0m, 0m);
         }
 
         public virtual StorageOptions GetStorageOptions(Warehouse.Warehouse warehouse, Size size, Color color)

@@ -491,7 +491,7 @@ namespace CALVILIO.POS.Domain.Documents
 
     public interface ITextFileDocumentConverter
     {
-        string ConvertToPrinterDocument(string content);
+        byte[] ConvertToPrinterDocument(string content);
     }
 
     public static class SampleDocuments

@@ -43,21 +43,7 @@ namespace CALVILIO.POS.Domain.Display
 
 namespace CALVILIO.POS.Domain.Mailing
 {
-    public enum EmailingState
-    {
-        Draft = 0,
-        Sending = 1,
-        Cancelling = 2,
-        Cancelled = 3,
-        Finished = 4
-    }
-
-    public enum EmailDeliveryResult
-    {
-        Pending = 0,
-        Sent = 1,
-        Failed = 2
-    }
+    using CALVILIO.POS.Common.Mailing;
 
     public class EmailDelivery
     {
@@ -80,7 +66,7 @@ namespace CALVILIO.POS.Domain.Mailing
         internal void Sent(DateTime date, Exception error)
         {
             SendDate = date;
-            Result = error == null ? EmailDeliveryResult.Sent : EmailDeliveryResult.Failed;
+            Result = error == null ? EmailDeliveryResult.Sent : EmailDeliveryResult.Error;
             ErrorMessage = error == null ? null : error.Message;
         }
     }
@@ -219,8 +205,24 @@ namespace CALVILIO.POS.Domain.ScaleSystem
         }
     }
 
-    public class ScaleSaleItem : Entity<ScaleSaleItem>
+    /// <summary>What a scale tells about one sold product: its PLU, quantity and price.</summary>
+    public interface IProductLookUpInfo
     {
+        string PLU { get; }
+        int GetUnits();
+        decimal GetWeight();
+        decimal? GetUnitPrice(decimal? priceListPrice);
+    }
+
+    /// <summary>A line of a scale ticket. The scale's own price and quantity stand; a ticket's lines are read once.</summary>
+    public class ScaleSaleItem : Entity<ScaleSaleItem>, IProductLookUpInfo
+    {
+        public virtual bool HasBeenRead { get { return IsSold; } }
+        public virtual void MarkAsRead() { IsSold = true; }
+        public virtual int GetUnits() { return (int)Quantity; }
+        public virtual decimal GetWeight() { return Quantity; }
+        public virtual decimal? GetUnitPrice(decimal? priceListPrice) { return UnitPrice; }
+
         public virtual string Scale { get; set; }
         public virtual string Ticket { get; set; }
         public virtual string User { get; set; }

@@ -234,6 +234,8 @@ namespace CALVILIO.POS.Domain.Repositories
     {
         SystemCloseOut GetCurrent();
         SystemCloseOut FindByNumber(int number);
+        int GetLastNumber();
+        void Add(SystemCloseOut closeOut);
         IList<SystemCloseOut> GetBetween(DateTime from, DateTime to);
         void DeleteBefore(DateTime date);
     }

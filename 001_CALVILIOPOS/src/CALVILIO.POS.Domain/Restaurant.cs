@@ -379,6 +379,7 @@ namespace CALVILIO.POS.Domain.Restaurant
             OpenerUser = user;
             InitialAmount = initialAmount;
             CurrentAmount = initialAmount;
+            DomainEvents.Raise(new DayOpenedEvent(this));
         }
 
         public virtual PosCloseOut CloseDay(CloseDayParams parameters)

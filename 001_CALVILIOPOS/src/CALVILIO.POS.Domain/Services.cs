@@ -33,13 +33,19 @@ namespace CALVILIO.POS.Domain.Services
 
     public interface IMovementDAO
     {
-        decimal GetStockInSaleUnitFor(int productId, int sizeId, int colorId, int warehouseId, DateTime date);
+        decimal GetStockInSaleUnitFor(int warehouseId, int productId, int sizeId, int colorId, DateTime date);
     }
 
     public interface IPriceListSchedulerDAO
     {
         PriceListScheduler Load();
         void Save(PriceListScheduler scheduler);
+    }
+
+    public interface ICouponSettingsDAO
+    {
+        IEnumerable<int> GetCouponProductIds();
+        void SetCouponProducts(int[] productIds);
     }
 
     public interface ISystemSettingsDAO
@@ -57,10 +63,13 @@ namespace CALVILIO.POS.Domain.Services
     public interface ITrainingSessionService
     {
         void CloseSession(Pos pos, bool print);
+        TrainingSessionReport BuildReport(Pos pos);
     }
 
     public interface IZapperService
     {
+        void SendPayments();
+        void UpdatePayments();
     }
 
     public interface IZapperControlService
@@ -73,6 +82,13 @@ namespace CALVILIO.POS.Domain.Services.Impl
 {
     public class NullZapperService : IZapperService
     {
+        public void SendPayments()
+        {
+        }
+
+        public void UpdatePayments()
+        {
+        }
     }
 }
 

@@ -61,6 +61,22 @@ namespace CALVILIO.POS.Domain.Warehouse
         public virtual string Cif { get; protected set; }
         public virtual Address Address { get; protected set; }
         public virtual bool ApplySurcharge { get; protected set; }
+
+        /// <summary>The supplier's data as a document shows it.</summary>
+        public static implicit operator SupplierDetails(Supplier supplier)
+        {
+            return supplier == null ? null : new SupplierDetails(supplier.Id, supplier.FiscalName, supplier.Cif, supplier.Address, supplier.ApplySurcharge);
+        }
+
+        /// <summary>A reference to the supplier with these details (the document's supplier is stored by its id).</summary>
+        public static implicit operator Supplier(SupplierDetails details)
+        {
+            if (details == null)
+                return null;
+            var supplier = new Supplier { FiscalName = details.FiscalName, Cif = details.Cif, Address = details.Address, ApplySurcharge = details.ApplySurcharge };
+            supplier.SetId(details.Id);
+            return supplier;
+        }
     }
 
     public class StockedProduct
@@ -285,21 +301,21 @@ namespace CALVILIO.POS.Domain.Warehouse
         {
         }
 
-        private MovementSource(string kind)
+        private MovementSource(MovementSourceType type)
         {
-            Kind = kind;
+            Type = type;
         }
 
-        public virtual string Kind { get; protected set; }
+        public virtual MovementSourceType Type { get; protected set; }
 
         public static MovementSource Sale()
         {
-            return new MovementSource("Sale");
+            return new MovementSource(MovementSourceType.Sale);
         }
 
         public static MovementSource SerialNumberFix()
         {
-            return new MovementSource("SerialNumberFix");
+            return new MovementSource(MovementSourceType.SerialNumberFix);
         }
     }
 

@@ -42,7 +42,7 @@ namespace CALVILIO.POS.Bus.Common.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class BackupStateDTO
     {
-        public DateTime LastDate { get; set; }
+        public DateTime? LastDate { get; set; }
         public string LastResult { get; set; }
         public bool WarnUser { get; set; }
     }
@@ -59,7 +59,7 @@ namespace CALVILIO.POS.Bus.Common.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ImageDTO
     {
-        public string Content { get; set; }
+        public byte[] Content { get; set; }
         public Guid Id { get; set; }
     }
 

@@ -53,8 +53,8 @@ namespace CALVILIO.POS.Bus.Mailing.DTOs
         public string CustomerEmail { get; set; }
         public string CustomerFiscalName { get; set; }
         public string ErrorMessage { get; set; }
-        public string Result { get; set; }
-        public bool SendDate { get; set; }
+        public CALVILIO.POS.Common.Mailing.EmailDeliveryResult Result { get; set; }
+        public DateTime? SendDate { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -70,23 +70,23 @@ namespace CALVILIO.POS.Bus.Mailing.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class EmailingInListDTO
     {
-        public DateTime EndDate { get; set; }
+        public DateTime? EndDate { get; set; }
         public int Id { get; set; }
-        public DateTime StartDate { get; set; }
-        public string State { get; set; }
+        public DateTime? StartDate { get; set; }
+        public CALVILIO.POS.Common.Mailing.EmailingState State { get; set; }
         public string Subject { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class EmailingStatsDTO
     {
-        public string[] Deliveries { get; set; }
-        public DateTime EndDate { get; set; }
+        public EmailDeliveryDTO[] Deliveries { get; set; }
+        public DateTime? EndDate { get; set; }
         public int ErrorCount { get; set; }
         public int PendingCount { get; set; }
         public int SentCount { get; set; }
-        public DateTime StartDate { get; set; }
-        public string State { get; set; }
+        public DateTime? StartDate { get; set; }
+        public CALVILIO.POS.Common.Mailing.EmailingState State { get; set; }
         public string Subject { get; set; }
     }
 }

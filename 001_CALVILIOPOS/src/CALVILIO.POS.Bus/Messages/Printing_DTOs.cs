@@ -63,7 +63,7 @@ namespace CALVILIO.POS.Bus.Printing.DTOs
         public int EscPosNumberOfColumns { get; set; }
         public string EscPosPreview { get; set; }
         public string[] RdlBase64Images { get; set; }
-        public string TemplateType { get; set; }
+        public CALVILIO.POS.Common.Printing.PrintTemplateType TemplateType { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

@@ -582,6 +582,13 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class PrintPartialBalanceReportRequest : AbstractMessage
+    {
+        public int PosId { get; set; }
+        public int UserId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PrintPartialBalanceReportResponse : AbstractMessage
     {
     }

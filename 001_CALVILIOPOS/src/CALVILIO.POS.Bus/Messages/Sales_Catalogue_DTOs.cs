@@ -42,11 +42,11 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class OfferScheduleDTO
     {
-        public DateTime EndTime { get; set; }
+        public TimeSpan? EndTime { get; set; }
         public bool Friday { get; set; }
         public bool Monday { get; set; }
         public bool Saturday { get; set; }
-        public DateTime StartTime { get; set; }
+        public TimeSpan? StartTime { get; set; }
         public bool Sunday { get; set; }
         public bool Thursday { get; set; }
         public bool Tuesday { get; set; }
@@ -63,7 +63,7 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PriceListFixedPriceDTO
     {
-        public decimal Price { get; set; }
+        public decimal? Price { get; set; }
         public int PriceListId { get; set; }
         public string PriceListName { get; set; }
     }
@@ -93,9 +93,9 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.DTOs
         public bool IsSoldByWeight { get; set; }
         public bool IsSubFamily { get; set; }
         public string Name { get; set; }
-        public decimal Price { get; set; }
+        public decimal? Price { get; set; }
         public int PriceListId { get; set; }
-        public bool PrintMode { get; set; }
+        public CALVILIO.POS.Common.Restaurant.ProductPrintMode PrintMode { get; set; }
         public bool Saleable { get; set; }
         public StyleDTO Style { get; set; }
         public decimal SurchargeRate { get; set; }

@@ -47,7 +47,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.DTOs
         public CALVILIO.POS.Common.AppointmentStatus[] ExistingStatuses { get; set; }
         public int Id { get; set; }
         public string Notes { get; set; }
-        public string Status { get; set; }
+        public CALVILIO.POS.Common.AppointmentStatus Status { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -154,12 +154,12 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SerialPortConfigurationDTO
     {
-        public decimal BaudRate { get; set; }
+        public int BaudRate { get; set; }
         public int DataBits { get; set; }
-        public string Handshake { get; set; }
-        public string Parity { get; set; }
+        public System.IO.Ports.Handshake Handshake { get; set; }
+        public System.IO.Ports.Parity Parity { get; set; }
         public string PortName { get; set; }
-        public int StopBits { get; set; }
+        public System.IO.Ports.StopBits StopBits { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -177,7 +177,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.DTOs
         public string CustomerFiscalName { get; set; }
         public int Id { get; set; }
         public decimal NetAmount { get; set; }
-        public bool OpenerUser { get; set; }
+        public string OpenerUser { get; set; }
         public string PriceListName { get; set; }
     }
 

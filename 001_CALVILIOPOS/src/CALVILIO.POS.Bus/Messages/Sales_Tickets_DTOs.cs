@@ -89,14 +89,14 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.DTOs
     public class InvoiceDTO
     {
         public DateTime BusinessDay { get; set; }
-        public string ContentType { get; set; }
+        public CALVILIO.POS.Common.Documents.InvoiceContentType ContentType { get; set; }
         public BuyerCustomerDTO Customer { get; set; }
         public int Id { get; set; }
         public bool IsRefund { get; set; }
         public decimal LastPaymentsAmount { get; set; }
         public decimal NetAmount { get; set; }
         public SerialNumberDTO SerialNumber { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Documents.DocumentType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -104,13 +104,14 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.DTOs
     {
         public bool AllowExtraInformation { get; set; }
         public bool AllowOverPaid { get; set; }
-        public int Amount { get; set; }
+        public decimal Amount { get; set; }
         public decimal GiveChange { get; set; }
         public bool IsCash { get; set; }
         public bool IsRefundVoucher { get; set; }
         public bool IsValidForRefund { get; set; }
         public int MethodId { get; set; }
         public string MethodName { get; set; }
+        public string ExtraInformation { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -147,7 +148,7 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.DTOs
         public decimal DiscountPercentage { get; set; }
         public decimal DiscountPercentageInCash { get; set; }
         public decimal DiscountRate { get; set; }
-        public DocumentPaymentDTO DocumentPayments { get; set; }
+        public DocumentPaymentDTO[] DocumentPayments { get; set; }
         public int Id { get; set; }
         public bool IsEmpty { get; set; }
         public bool IsFrozen { get; set; }
@@ -178,7 +179,7 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.DTOs
         public int Id { get; set; }
         public SoldProductDTO Product { get; set; }
         public decimal Quantity { get; set; }
-        public SerialNumberDTO[] SerialNumbers { get; set; }
+        public string[] SerialNumbers { get; set; }
         public decimal TotalAmount { get; set; }
         public decimal UnitPrice { get; set; }
         public int UserId { get; set; }

@@ -49,6 +49,13 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CreateDeliveryNoteRequest : AbstractMessage
+    {
+        public PaymentDTO[] Payments { get; set; }
+        public decimal PrepayAmount { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class AddDeliveryNotePaymentsResponse : AbstractMessage
     {
         public SaleDTO Sale { get; set; }

@@ -67,7 +67,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public bool ShowInPos { get; set; }
         public StyleForEditionDTO Style { get; set; }
         public bool ValidForAllPosGroups { get; set; }
-        public string[] ValidPosGroups { get; set; }
+        public PosGroupInListDTO[] ValidPosGroups { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -207,8 +207,8 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public TemplateConfigurationInListDTO Configuration { get; set; }
         public bool ConsolidateLines { get; set; }
         public TemplateConfigurationInListDTO[] ExistingConfigurations { get; set; }
-        public string Footer { get; set; }
-        public string Header { get; set; }
+        public TemplateElementDTO[] Footer { get; set; }
+        public TemplateElementDTO[] Header { get; set; }
         public int Id { get; set; }
         public string[] InstalledPrinters { get; set; }
         public string Language { get; set; }
@@ -218,7 +218,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public bool ShowMajorGroups { get; set; }
         public bool ShowQrCode { get; set; }
         public bool ShowReference { get; set; }
-        public int ShowTicketId { get; set; }
+        public bool ShowTicketId { get; set; }
         public bool ShowTicketNotPaid { get; set; }
         public bool ShowTime { get; set; }
         public bool ShowVatDetail { get; set; }
@@ -239,16 +239,16 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public bool ShowInPos { get; set; }
         public StyleForEditionDTO Style { get; set; }
         public bool ValidForAllPosGroups { get; set; }
-        public string[] ValidPosGroups { get; set; }
+        public PosGroupInListDTO[] ValidPosGroups { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class FamilyInListDTO
     {
         public int Id { get; set; }
-        public MajorGroupInListDTO MajorGroup { get; set; }
+        public string MajorGroup { get; set; }
         public string Name { get; set; }
-        public FamilyInListDTO ParentFamily { get; set; }
+        public string ParentFamily { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -293,7 +293,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public string Name { get; set; }
         public decimal Percentage { get; set; }
         public StyleForEditionDTO Style { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Restaurant.NamedDiscountType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -302,7 +302,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public int Id { get; set; }
         public string Name { get; set; }
         public decimal Percentage { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Restaurant.NamedDiscountType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -327,17 +327,17 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public CALVILIO.POS.Common.Offers.OfferApplicationMode[] ExistingApplicationModes { get; set; }
         public ProductInGroupDTO[] ExistingProducts { get; set; }
         public CALVILIO.POS.Common.Offers.OfferType[] ExistingTypes { get; set; }
-        public string[] FixedPrices { get; set; }
+        public PriceListFixedPriceDTO[] FixedPrices { get; set; }
         public DateTime From { get; set; }
         public int Id { get; set; }
         public decimal MaxTargetQuantity { get; set; }
         public string Name { get; set; }
         public decimal RequiredSourceQuantity { get; set; }
         public OfferScheduleDTO Schedule { get; set; }
-        public string[] SourceProducts { get; set; }
-        public string[] TargetProducts { get; set; }
+        public ProductInGroupDTO[] SourceProducts { get; set; }
+        public ProductInGroupDTO[] TargetProducts { get; set; }
         public DateTime To { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Offers.OfferType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -350,7 +350,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public string Name { get; set; }
         public string ScheduleDescription { get; set; }
         public DateTime To { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Offers.OfferType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -385,9 +385,9 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public int Id { get; set; }
         public string Incident { get; set; }
         public decimal InitialAmount { get; set; }
-        public bool OpenDate { get; set; }
-        public bool OpenerUser { get; set; }
-        public PosForEditionDTO Pos { get; set; }
+        public DateTime OpenDate { get; set; }
+        public string OpenerUser { get; set; }
+        public string Pos { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -468,7 +468,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public string[] ExistingTicketTypes { get; set; }
         public int Id { get; set; }
         public string Name { get; set; }
-        public CALVILIO.POS.Common.Restaurant.TicketType TicketType { get; set; }
+        public string TicketType { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -529,7 +529,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public string BodyTemplate { get; set; }
         public int Id { get; set; }
         public string Name { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Printing.PrintTemplateType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -537,17 +537,17 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     {
         public ColorDTO Color { get; set; }
         public SizeDTO Size { get; set; }
-        public decimal Value { get; set; }
+        public string Value { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductForEditionDTO
     {
         public CategoryInListDTO[] Categories { get; set; }
-        public CostPriceDTO CostPrice { get; set; }
+        public decimal CostPrice { get; set; }
         public decimal CurrentStockQuantity { get; set; }
         public bool DisablePrintIfPriceIsZero { get; set; }
-        public string[] ExistingCategories { get; set; }
+        public CategoryInListDTO[] ExistingCategories { get; set; }
         public ColorGroupInListDTO[] ExistingColorGroups { get; set; }
         public FamilyInListDTO[] ExistingFamilies { get; set; }
         public IngredientForRecipeDTO[] ExistingIngredients { get; set; }
@@ -579,9 +579,9 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public bool Saleable { get; set; }
         public ColorGroupInListDTO SelectedColorGroup { get; set; }
         public SizeGroupInListDTO SelectedSizeGroup { get; set; }
-        public decimal ShelfInfoActualQuantity { get; set; }
+        public decimal? ShelfInfoActualQuantity { get; set; }
         public decimal ShelfInfoReferenceQuantity { get; set; }
-        public decimal ShelfInfoReferenceUnits { get; set; }
+        public string ShelfInfoReferenceUnits { get; set; }
         public StorageOptionsDTO[] SizeAndColorStorageOptions { get; set; }
         public ProductBarcodeDTO[] SizingAndColorBarcodes { get; set; }
         public StyleForEditionDTO Style { get; set; }
@@ -604,7 +604,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     {
         public int Id { get; set; }
         public string Name { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Ordering.ProductGroupType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -620,7 +620,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     public class ProductInListDTO
     {
         public string CategorySummary { get; set; }
-        public FamilyForEditionDTO Family { get; set; }
+        public string Family { get; set; }
         public int Id { get; set; }
         public string Name { get; set; }
         public ProductPriceDTO[] Prices { get; set; }
@@ -638,10 +638,10 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductPriceForEditionDTO
     {
-        public FamilyForEditionDTO Family { get; set; }
+        public string Family { get; set; }
         public int Id { get; set; }
         public string Name { get; set; }
-        public string[] Prices { get; set; }
+        public ProductPriceDTO[] Prices { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -720,8 +720,8 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public PriceListInListDTO[] ExistingPriceLists { get; set; }
         public int Id { get; set; }
         public int KeyTableColumns { get; set; }
-        public string[] KeyTableRows { get; set; }
-        public string[] KeyTables { get; set; }
+        public int KeyTableRows { get; set; }
+        public int KeyTables { get; set; }
         public ScaleKeyDTO[] Keys { get; set; }
         public string Name { get; set; }
         public PriceListInListDTO PriceList { get; set; }
@@ -908,7 +908,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public bool DoubleWidth { get; set; }
         public string ImageData { get; set; }
         public string Text { get; set; }
-        public string Type { get; set; }
+        public TemplateElementType Type { get; set; }
         public bool Underlined { get; set; }
     }
 

@@ -360,6 +360,12 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DeleteFamilyRequest : AbstractMessage
+    {
+        public int Id { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class DeleteFamilyResponse : AbstractMessage
     {
     }
@@ -417,6 +423,12 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class DeletePosResponse : AbstractMessage
     {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class DeletePriceListRequest : AbstractMessage
+    {
+        public int Id { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

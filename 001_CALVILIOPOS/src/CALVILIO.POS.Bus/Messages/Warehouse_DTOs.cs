@@ -78,8 +78,8 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class IncomingDeliveryNoteLineForEditionDTO
     {
-        public int CashDiscount { get; set; }
-        public int DiscountPercentage { get; set; }
+        public decimal CashDiscount { get; set; }
+        public decimal DiscountPercentage { get; set; }
         public int Id { get; set; }
         public LotInDocumentDTO Lot { get; set; }
         public decimal PricePerPurchaseUnit { get; set; }
@@ -114,7 +114,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class InventoryLineForEditionDTO
     {
-        public int ActualStockInSaleUnit { get; set; }
+        public decimal ActualStockInSaleUnit { get; set; }
         public decimal ExpectedStockInSaleUnit { get; set; }
         public int Id { get; set; }
         public StockedProductDTO Product { get; set; }
@@ -132,15 +132,15 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class LotForEditionDTO
     {
-        public DateTime ControlExpirationDate { get; set; }
-        public DateTime ControlPackingDate { get; set; }
+        public bool ControlExpirationDate { get; set; }
+        public bool ControlPackingDate { get; set; }
         public ProductForTraceabilityDTO[] ExistingProducts { get; set; }
         public WarehouseInListDTO[] ExistingWarehouses { get; set; }
         public DateTime ExpirationDate { get; set; }
         public int Id { get; set; }
         public LotMovementForEditionDTO[] Movements { get; set; }
         public string Notes { get; set; }
-        public int Number { get; set; }
+        public string Number { get; set; }
         public DateTime PackingDate { get; set; }
         public ProductForTraceabilityDTO Product { get; set; }
     }
@@ -149,7 +149,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     public class LotInDocumentDTO
     {
         public int Id { get; set; }
-        public int Number { get; set; }
+        public string Number { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -163,7 +163,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     {
         public DateTime Date { get; set; }
         public int Id { get; set; }
-        public string MovementType { get; set; }
+        public CALVILIO.POS.Common.Warehouse.MovementSourceType MovementType { get; set; }
         public decimal QuantityInSaleUnit { get; set; }
         public int WarehouseId { get; set; }
         public string WarehouseName { get; set; }
@@ -269,6 +269,12 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SerialNumberMovementDTO
     {
+        public DateTime Date { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public string SerialNumber { get; set; }
+        public int WarehouseId { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -288,7 +294,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
         public StockChangeLineForEditionDTO[] Lines { get; set; }
         public string Reason { get; set; }
         public WarehouseInListDTO ToWarehouse { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Warehouse.StockChangeType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -309,7 +315,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
         public LotInDocumentDTO Lot { get; set; }
         public StockedProductDTO Product { get; set; }
         public decimal QuantityInSaleUnit { get; set; }
-        public SerialNumberDTO[] SerialNumbers { get; set; }
+        public string[] SerialNumbers { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

@@ -466,7 +466,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetSerialNumbersInStockByPosResponse : AbstractMessage
     {
-        public SerialNumberDTO[] SerialNumbers { get; set; }
+        public string[] SerialNumbers { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -480,7 +480,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetSerialNumbersInStockByWarehouseResponse : AbstractMessage
     {
-        public SerialNumberDTO[] SerialNumbers { get; set; }
+        public string[] SerialNumbers { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -654,6 +654,13 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class UpdateCostPricesResponse : AbstractMessage
     {
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class UpdateRegularSuppliersRequest : AbstractMessage
+    {
+        public ProductInListDTO[] Products { get; set; }
+        public SupplierInListDTO Supplier { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

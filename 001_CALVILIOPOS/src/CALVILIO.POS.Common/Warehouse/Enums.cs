@@ -7,6 +7,13 @@ namespace CALVILIO.POS.Common.Warehouse
         Transfer = 1
     }
 
+    /// <summary>What caused a stock movement of a lot or a serial number.</summary>
+    public enum MovementSourceType
+    {
+        Sale = 0,
+        SerialNumberFix = 1
+    }
+
     public enum ProductExportFormat
     {
     }

@@ -1,3 +1,4 @@
+using CALVILIO.POS.Common.Mailing;
 using System.Collections.Generic;
 using System.Linq;
 using CALVILIO.POS.Domain.Mailing;

@@ -177,6 +177,16 @@ namespace CALVILIO.POS.Persistence.Repositories
             return Session.Query<SystemCloseOut>().FirstOrDefault(x => x.Number == number);
         }
 
+        public int GetLastNumber()
+        {
+            return Session.Query<SystemCloseOut>().Select(x => (int?)x.Number).Max() ?? 0;
+        }
+
+        public void Add(SystemCloseOut closeOut)
+        {
+            Session.Save(closeOut);
+        }
+
         public IList<SystemCloseOut> GetBetween(DateTime from, DateTime to)
         {
             return Session.Query<SystemCloseOut>().Where(x => x.BusinessDay >= from.Date && x.BusinessDay <= to.Date).OrderBy(x => x.Number).ToList();

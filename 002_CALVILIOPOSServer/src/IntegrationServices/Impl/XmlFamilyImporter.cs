@@ -8,6 +8,7 @@ using log4net;
 using NHibernate;
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Linq;
 using System.Xml.Linq;
 using CALVILIO.POS.Server.Services;

@@ -2,7 +2,7 @@ namespace CALVILIO.POS.Server.Handlers.Sales.Restaurant
 {
     using Bus.Common.Messages;
     using Bus.Sales.Restaurant.Messages;
-    using Common.Localization;
+    using POS.Common.Localization;
     using Domain.Repositories;
     using Server.Handlers.Common;
     using Server.Services;
