@@ -52,6 +52,9 @@ namespace CALVILIO.POS.Server
 
         public void RegisterComponents(IWindsorContainer container)
         {
+            // The framework's container is the one the domain events resolve their listeners from,
+            // as in the other programs' configurators.
+            global::CALVILIO.Stack.Castle.IoC.Init(container);
             container.Kernel.Resolver.AddSubResolver(new LogResolver());
             var server = typeof(ContainerConfigurator).Assembly;
 
@@ -62,6 +65,12 @@ namespace CALVILIO.POS.Server
                     .Where(t => !IsHandlerOrMapper(t) && !NotComponents.Contains(t) && OwnInterfaces(t).Any())
                     .WithService.Select((t, b) => OwnInterfaces(t))
                     .Configure(c => { if (IsSingleton(c.Implementation)) c.LifestyleSingleton(); else c.LifestyleTransient(); }));
+
+            // The integration services' factory resolves each importer and exporter by its class.
+            container.Register(
+                Classes.FromAssembly(server)
+                    .Where(t => t.Namespace == typeof(IntegrationServices.Impl.XmlIntegrationService).Namespace && t.Name.StartsWith("Xml", StringComparison.Ordinal) && (t.Name.EndsWith("Importer", StringComparison.Ordinal) || t.Name.EndsWith("Exporter", StringComparison.Ordinal)) && !t.IsAbstract)
+                    .WithService.Self().Configure(c => c.Named(c.Implementation.FullName + "#self")).LifestyleTransient());
 
             var persistence = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == PERSISTENCE_ASSEMBLY)
                               ?? Assembly.Load(PERSISTENCE_ASSEMBLY);
@@ -83,7 +92,12 @@ namespace CALVILIO.POS.Server
                 Component.For<LocalizationParser>(),
                 Component.For<IDefaultApplicationLanguageStore>().ImplementedBy<DefaultApplicationLanguageStore>(),
                 Component.For<ILanguageNameConverter>().ImplementedBy<LanguageNameConverter>(),
-                Component.For<ILocalizerFactory>().ImplementedBy<LocalizerFactory>());
+                Component.For<ILocalizerFactory>().ImplementedBy<LocalizerFactory>(),
+                Component.For<Stack.Persistence.IXsdValidator>().ImplementedBy<Stack.Persistence.Impl.XsdValidator>(),
+                Component.For<Domain.Factories.ITicketFactory>().ImplementedBy<Domain.Factories.Impl.TicketFactory>(),
+                // The payments service the print data factories are given; a server implementation, registered above, comes first.
+                Component.For<Domain.Services.IZapperService>().ImplementedBy<Domain.Services.Impl.NullZapperService>(),
+                Component.For<Infrastructure.Printing.IPrinterManager>().ImplementedBy<Infrastructure.Printing.Impl.PrinterManager>());
 
             // The texts follow the language of the request being served (the bus sets it on the
             // thread's localizer); IoC.Dispose puts back the process-wide localizer.

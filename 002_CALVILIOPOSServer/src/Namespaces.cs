@@ -70,3 +70,31 @@ namespace CALVILIO.POS.Server.Handlers.ApplicationModeChange
     {
     }
 }
+
+namespace CALVILIO.POS.Server.Errors.Warnings
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace CALVILIO.POS.Server.Mappers.Printing
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace CALVILIO.POS.Server.Notifications
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace CALVILIO.POS.Server.Security
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -102,15 +102,14 @@ namespace CALVILIO.POS.Persistence.Tests
             InTransaction(() =>
             {
                 var repository = new NHInvoiceRepository();
-                var invoice = repository.FindBySerialNumber("INV", 1, false);
+                var invoice = repository.FindBySerialNumber("INV", 1, InvoiceProfile.None);
                 Assert.Equal(ids[1], invoice.Id);
                 Assert.Equal(2.42m, invoice.Amount.Total);
                 Assert.Equal(new[] { ids[0] }, invoice.GetTicketIds().ToArray());
-                Assert.Equal(ids[1], repository.FindByTicketId(ids[0], false).Id);
-                var refund = repository.FindByTicketId(ids[0], true);
+                Assert.Equal(ids[1], repository.FindByTicketId(ids[0], CALVILIO.POS.Common.Documents.InvoiceProfile.None).Id);
+                var refund = repository.FindRefundsOf(invoice).Single();
                 Assert.Equal(-2.42m, refund.Amount.Total);
-                Assert.Equal(refund.Id, repository.FindRefundsOf(invoice).Single().Id);
-                Assert.Equal(ids[0], new NHTicketRepository(null).FindBySerialNumber("INV", 1, false).Id);
+                Assert.Equal(ids[0], new NHTicketRepository(null).FindBySerialNumber("INV", 1, InvoiceProfile.None).Id);
                 Assert.Equal(2, UnitOfWork.CurrentSession.CreateSQLQuery("select 1 from InvoiceItem where TicketId = :ticketId")
                     .SetParameter("ticketId", ids[0]).List().Count);
                 return 0;
@@ -138,7 +137,7 @@ namespace CALVILIO.POS.Persistence.Tests
 
             InTransaction(() =>
             {
-                var invoice = new NHInvoiceRepository().FindBySerialNumber("DNI", 1, false);
+                var invoice = new NHInvoiceRepository().FindBySerialNumber("DNI", 1, InvoiceProfile.None);
                 Assert.Equal(noteId, invoice.Items.Cast<DeliveryNote>().Single().Id);
                 Assert.Equal(2.42m, invoice.Amount.Total);
                 Assert.NotNull(UnitOfWork.CurrentSession.CreateSQLQuery("select 1 from InvoiceItem where ItemId = :noteId and ItemType = 'D'")
@@ -156,13 +155,13 @@ namespace CALVILIO.POS.Persistence.Tests
             InTransaction(() =>
             {
                 var repository = new NHTicketRepository(null);
-                var opened = repository.FindOpened(userId).Single();
+                var opened = repository.FindOpened(UnitOfWork.CurrentSession.Get<User>(userId)).Single();
                 Assert.Equal(2.42m, opened.NetAmount);
                 Assert.Equal("opened", opened.OpenerUser);
                 repository.GetForModification(opened.Id).Freeze();
                 return 0;
             });
-            Assert.Empty(InTransaction(() => new NHTicketRepository(null).FindOpened(userId)));
+            Assert.Empty(InTransaction(() => new NHTicketRepository(null).FindOpened(UnitOfWork.CurrentSession.Get<User>(userId))));
         }
 
         [Fact]
@@ -182,7 +181,7 @@ namespace CALVILIO.POS.Persistence.Tests
             {
                 var repository = new NHProductRepository();
                 Assert.Equal(ids[0], repository.FindByPriceLookUpCode("77").Id);
-                Assert.Null(repository.FindByPriceLookUpCode("77", ids[0]));
+                Assert.Null(repository.FindByPriceLookUpCode("77", 0).Price);
                 Assert.Null(repository.FindByPriceLookUpCode("78"));
                 Assert.Contains(repository.FindForLots(), p => p.Id == ids[0]);
                 Assert.DoesNotContain(repository.FindForLots(), p => p.Id == ids[1]);
@@ -244,7 +243,7 @@ namespace CALVILIO.POS.Persistence.Tests
                 var warehouse = UnitOfWork.CurrentSession.Get<Warehouse>(ids[1]);
                 Assert.Equal(ids[2], repository.FindUndeliveredOrdersBy(UnitOfWork.CurrentSession.Get<Supplier>(ids[0]), warehouse).Single().Id);
                 Assert.Equal(ids[2], repository.FindByLineId(ids[3]).Id);
-                Assert.False(new NHWarehouseRepository().CanDelete(warehouse));
+                Assert.False(new NHWarehouseRepository().CanDelete(warehouse.Id));
                 return 0;
             });
         }

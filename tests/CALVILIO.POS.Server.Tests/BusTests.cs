@@ -47,7 +47,8 @@ namespace CALVILIO.POS.Server.Tests
             using (UnitOfWork.Start())
             using (var tx = UnitOfWork.Current.BeginTransaction())
             {
-                var pos = new Pos("TPV " + Guid.NewGuid().ToString("N").Substring(0, 8));
+                var pos = new Pos("TPV " + Guid.NewGuid().ToString("N").Substring(0, 8)) { Group = new PosGroup("Grupo") };
+                UnitOfWork.CurrentSession.Save(pos.Group);
                 configure(pos);
                 IoC.Resolve<IPosRepository>().Save(pos);
                 tx.Commit();

@@ -26,7 +26,7 @@ namespace CALVILIO.POS.Server.Tests
             return Path.Combine(ServerEnvironment.Folder, name);
         }
 
-        [Fact(Skip = "Day auto-close: SystemDayManager needs ISystemSettingsDAO and IForzeCloseDayService, whose service needs the domain's IBalanceReportGenerator, IAccountingReportPrintingService and ITrainingSessionService and the server's Audit and IAuditEventDAO")]
+        [Fact]
         public void The_server_starts_passes_its_self_test_and_stops()
         {
             ServerEnvironment.Prepare();

@@ -7,3 +7,10 @@ namespace CALVILIO.POS.Infrastructure.Extensions
     {
     }
 }
+
+namespace CALVILIO.POS.ApplicationCore.Shared.Mappers.Sales.Converters.Implementations
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

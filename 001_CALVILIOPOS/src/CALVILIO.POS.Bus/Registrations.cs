@@ -901,7 +901,15 @@ namespace CALVILIO.POS.Bus.Common.Messages
     [ProtoInclude(3900, typeof(global::CALVILIO.POS.Bus.Reporting.Messages.PrintPartialBalanceReportRequest))]
     [ProtoInclude(3100, typeof(global::CALVILIO.POS.Bus.SystemManagement.Messages.DeleteFamilyRequest))]
     [ProtoInclude(3101, typeof(global::CALVILIO.POS.Bus.SystemManagement.Messages.DeletePriceListRequest))]
+    [ProtoInclude(3102, typeof(global::CALVILIO.POS.Bus.SystemManagement.Messages.DuplicateSupplierResponse))]
     [ProtoInclude(3300, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.CreateDeliveryNoteRequest))]
+    [ProtoInclude(4100, typeof(global::CALVILIO.POS.Bus.Exceptions.CancelTicketResponse))]
+    [ProtoInclude(4101, typeof(global::CALVILIO.POS.Bus.Common.Messages.CancelDeliveryNotesResponse))]
+    [ProtoInclude(4102, typeof(global::CALVILIO.POS.Bus.BusEngine.CancelSalesOrderResponse))]
+    [ProtoInclude(4103, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.CreateDeliveryNoteResponse))]
+    [ProtoInclude(4104, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.ReopenDeliveryNoteResponse))]
+    [ProtoInclude(4105, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.ReopenInvoiceResponse))]
+    [ProtoInclude(4106, typeof(global::CALVILIO.POS.Bus.Security.DTOs.ReopenSalesOrderResponse))]
     public partial class AbstractMessage
     {
     }

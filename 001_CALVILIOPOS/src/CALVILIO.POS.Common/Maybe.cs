@@ -92,6 +92,11 @@ namespace CALVILIO.POS.Common
         {
             return !(left == right);
         }
+
+        public static implicit operator Maybe<T>(T value)
+        {
+            return From(value);
+        }
     }
 
     public static class MaybeExtensions

@@ -225,8 +225,22 @@ namespace CALVILIO.POS.Domain.Accounting
         public virtual DateTime BusinessDay { get; set; }
         public virtual DateTime OpenDate { get; set; }
         public virtual DateTime CloseDate { get; set; }
-        public virtual int Documents { get; set; }
-        public virtual decimal Payments { get; set; }
+        public virtual IList<TrainingSessionDocuments> Documents { get; set; } = new List<TrainingSessionDocuments>();
+        public virtual IList<TrainingSessionPayment> Payments { get; set; } = new List<TrainingSessionPayment>();
         public virtual string Preview { get; set; }
+    }
+
+    // How many documents of one type a training session made.
+    public class TrainingSessionDocuments
+    {
+        public virtual CALVILIO.POS.Common.Documents.DocumentType Type { get; set; }
+        public virtual int Quantity { get; set; }
+    }
+
+    // What a training session took with one payment method (paid less change).
+    public class TrainingSessionPayment
+    {
+        public virtual string PaymentMethod { get; set; }
+        public virtual decimal Amount { get; set; }
     }
 }

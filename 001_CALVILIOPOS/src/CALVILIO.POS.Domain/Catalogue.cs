@@ -12,7 +12,7 @@ using DrawingColor = System.Drawing.Color;
 
 namespace CALVILIO.POS.Domain.Catalogue
 {
-    public interface IProductGroup : IStylable
+    public interface IProductGroup : IStylable, CALVILIO.Common.IWithIdentity
     {
         int Id { get; }
         new string Name { get; }
@@ -20,16 +20,6 @@ namespace CALVILIO.POS.Domain.Catalogue
         bool ShowInPos { get; }
         bool IsDeleted { get; }
         bool ContainsPosGroup(int groupId);
-    }
-
-    public enum ProductOrigin
-    {
-        Purchased = 0,
-        Recipe = 1,
-        PrimaMaterial = 2,
-        Supplies = 3,
-        Fantasy = 4,
-        OutOfSalePoint = 5
     }
 
     public abstract class ProductGroup<T> : LogicalDeletionEntity<T>, IProductGroup where T : Entity<T>
@@ -392,7 +382,7 @@ namespace CALVILIO.POS.Domain.Catalogue
         public virtual decimal? ActualQuantity { get; protected set; }
     }
 
-    public class Product : LogicalDeletionEntity<Product>, IStylable
+    public class Product : LogicalDeletionEntity<Product>, IStylable, CALVILIO.Common.IWithIdentity
     {
         private IList<Category> categories = new List<Category>();
         private IList<ProductBarcode> barcodes = new List<ProductBarcode>();
@@ -478,6 +468,11 @@ namespace CALVILIO.POS.Domain.Catalogue
                 categories.Add(category);
         }
 
+        public virtual void RemoveCategory(Category category)
+        {
+            categories.Remove(category);
+        }
+
         public virtual void SetCategories(IEnumerable<Category> newCategories)
         {
             categories.Clear();
@@ -517,6 +512,13 @@ namespace CALVILIO.POS.Domain.Catalogue
             return regularSuppliers;
         }
 
+        /// <summary>Adds the supplier to the product's regular ones; one already there is not added twice.</summary>
+        public virtual void AddRegularSupplier(Supplier supplier)
+        {
+            if (!regularSuppliers.Contains(supplier))
+                regularSuppliers.Add(supplier);
+        }
+
         public virtual void SetRegularSuppliers(Supplier[] suppliers)
         {
             regularSuppliers.Clear();
@@ -550,7 +552,7 @@ namespace CALVILIO.POS.Domain.Catalogue
         }
     }
 
-    public class PricedProduct : IStylable
+    public class PricedProduct : IStylable, CALVILIO.Common.IWithIdentity
     {
         public PricedProduct(int id, string name, string familyName, string barcode, Style style, Vat vat, decimal? price,
             int priceListId, bool saleable, bool isSoldByWeight, bool hasSerialNumberControl, bool isSoldBySizeAndColor,
@@ -588,5 +590,15 @@ namespace CALVILIO.POS.Domain.Catalogue
         public bool HasLotControlOnSale { get; private set; }
         public bool HasSerialNumberControl { get; private set; }
         public ProductAttributes Attributes { get; private set; }
+    }
+
+    /// <summary>A subfamily shown among its family's products, so that the POS can open it.</summary>
+    public class SubFamilyAsPricedProduct : PricedProduct
+    {
+        public SubFamilyAsPricedProduct(Family subFamily, int priceListId)
+            : base(subFamily.Id, subFamily.Name, subFamily.Name, string.Empty, subFamily.Style, null, null, priceListId,
+                   true, false, false, false, false, null, default(ProductPrintMode))
+        {
+        }
     }
 }

@@ -31,6 +31,43 @@ namespace CALVILIO.POS.Domain.Documents
         }
     }
 
+    /// <summary>
+    /// The payments taken at a till for an amount due (the prepay amount): cash beyond what is due is
+    /// given back as change on the first payment whose method gives change.
+    /// </summary>
+    public class PaymentsBuilder
+    {
+        private readonly Pos pos;
+        private readonly DateTime date;
+        private readonly decimal amountDue;
+        private readonly CollectAmount[] amounts;
+        private readonly bool isPrepayment;
+
+        public PaymentsBuilder(Pos pos, DateTime date, decimal amountDue, IEnumerable<CollectAmount> amounts, bool isPrepayment)
+        {
+            this.pos = pos;
+            this.date = date;
+            this.amountDue = amountDue;
+            this.amounts = (amounts ?? Enumerable.Empty<CollectAmount>()).ToArray();
+            this.isPrepayment = isPrepayment;
+        }
+
+        public DocumentPayment[] Build()
+        {
+            var pending = amountDue;
+            var result = new List<DocumentPayment>();
+            foreach (var amount in amounts)
+            {
+                var change = amount.Method != null && amount.Method.GiveChange && pending >= 0 && amount.Amount > pending
+                    ? amount.Amount - pending
+                    : 0m;
+                result.Add(new DocumentPayment(pos, date, amount.Method, amount.Amount, change, isPrepayment, amount.ExtraInformation));
+                pending -= amount.Amount - change;
+            }
+            return result.ToArray();
+        }
+    }
+
     public class DocumentPayment
     {
         protected DocumentPayment()
@@ -131,10 +168,18 @@ namespace CALVILIO.POS.Domain.Documents
 
         public decimal PrepayAmount { get; private set; }
         public string Notes { get; private set; }
+        public bool CanEmitInvoice { get; private set; } = true;
 
         public CreateDeliveryNoteParams SetNotes(string notes)
         {
             Notes = notes;
+            return this;
+        }
+
+        // A note that can not be invoiced (a cancelled one) is created closed.
+        public CreateDeliveryNoteParams InvoiceCanBeEmitted(bool canEmitInvoice)
+        {
+            CanEmitInvoice = canEmitInvoice;
             return this;
         }
     }
@@ -147,6 +192,14 @@ namespace CALVILIO.POS.Domain.Documents
         {
         }
 
+        public CreateSalesOrderParams(Func<SerialNumber> serialNumber, DateTime businessDay, Pos pos, User user,
+            IEnumerable<CollectAmount> payments, decimal prepayAmount)
+            : this(serialNumber, businessDay, pos, user, payments)
+        {
+            PrepayAmount = prepayAmount;
+        }
+
+        public decimal PrepayAmount { get; private set; }
         public string Notes { get; private set; }
         public DateTime? DeliveryDate { get; private set; }
 
@@ -161,6 +214,22 @@ namespace CALVILIO.POS.Domain.Documents
             DeliveryDate = date;
             return this;
         }
+    }
+
+    // Converting a basic invoice: a refund of it in the basic refund serie, and a standard invoice of the same
+    // items for the named customer; what was paid moves from the one to the other.
+    public class ConvertToStandardParams
+    {
+        public ConvertToStandardParams(CreateRefundParams refund, CreateInvoiceParams invoice, BuyerCustomer customer)
+        {
+            Refund = refund;
+            Invoice = invoice;
+            Customer = customer;
+        }
+
+        public CreateRefundParams Refund { get; private set; }
+        public CreateInvoiceParams Invoice { get; private set; }
+        public BuyerCustomer Customer { get; private set; }
     }
 
     public enum CancellationType
@@ -189,6 +258,10 @@ namespace CALVILIO.POS.Domain.Documents
         int Id { get; }
         Ticket Ticket { get; }
         DocumentAmount Amount { get; }
+        IEnumerable<TicketLine> Lines { get; }
+        TicketPayments Payments { get; }
+        IEnumerable<Offer> Offers { get; }
+        TicketType TicketType { get; }
     }
 
     public class Cancellation : Entity<Cancellation>
@@ -207,6 +280,7 @@ namespace CALVILIO.POS.Domain.Documents
 
         public static Cancellation Create(CreateCancellationParams parameters, SalesOrder salesOrder)
         {
+            salesOrder.CheckIsPending();
             var cancellation = Create(parameters, salesOrder.Ticket);
             salesOrder.Cancel();
             return cancellation;
@@ -250,8 +324,10 @@ namespace CALVILIO.POS.Domain.Documents
         }
 
         public virtual Ticket Ticket { get; protected set; }
+        public virtual int TicketId { get { return Ticket.Id; } }
         public virtual DateTime Date { get { return CreationDate; } }
         public virtual DocumentAmount Amount { get { return Ticket.Amount; } }
+        public virtual IEnumerable<TicketLine> Lines { get { return Ticket.Lines; } }
         public virtual TicketPayments Payments { get { return Ticket.Payments; } }
         public virtual IEnumerable<Offer> Offers { get { return Ticket.Offers; } }
         public virtual TicketType TicketType { get { return Ticket.PriceList.TicketType; } }
@@ -269,8 +345,10 @@ namespace CALVILIO.POS.Domain.Documents
                 Customer = ticket.Customer,
                 Notes = parameters.Notes
             };
-            ticket.AddPayments(parameters.Payments.Select(p => p.ToPayment(parameters.Pos, note.CreationDate, true)).ToArray());
+            ticket.AddPayments(new PaymentsBuilder(parameters.Pos, note.CreationDate, parameters.PrepayAmount, parameters.Payments, true).Build());
             ticket.Freeze();
+            if (!parameters.CanEmitInvoice)
+                note.IsFrozen = true;
             if (parameters.Save != null)
                 parameters.Save(note);
             DomainEvents.Raise(new DeliveryNoteCreatedEvent(note));
@@ -279,8 +357,20 @@ namespace CALVILIO.POS.Domain.Documents
 
         public virtual void AddPayments(IEnumerable<CollectAmount> amounts)
         {
-            Ticket.AddPayments(amounts.Select(a => a.ToPayment(Pos, SystemTime.Now(), true)).ToArray());
+            AddPayments(amounts.Select(a => a.ToPayment(Pos, SystemTime.Now(), true)).ToArray());
+        }
+
+        public virtual void AddPayments(IEnumerable<DocumentPayment> payments)
+        {
+            Ticket.AddPayments(payments);
             DomainEvents.Raise(new DeliveryNotePaymentAddedEvent(this));
+        }
+
+        public virtual int PrintCount { get; protected set; }
+
+        public virtual void Printed()
+        {
+            PrintCount++;
         }
 
         public virtual void Invoiced()
@@ -291,6 +381,23 @@ namespace CALVILIO.POS.Domain.Documents
         public virtual void Deleted()
         {
             IsFrozen = true;
+        }
+
+        // A note is cancelled by a second note whose ticket gives back every line and every payment; neither
+        // note can be invoiced afterwards.
+        public virtual DeliveryNote Cancel(CreateDeliveryNoteParams parameters)
+        {
+            if (IsFrozen)
+                throw new DomainException(string.Format("The delivery note {0}-{1} is invoiced or cancelled already",
+                    SerialNumber.SerieName, SerialNumber.Number));
+            var ticket = new Ticket(parameters.Pos, parameters.User, parameters.BusinessDay, Ticket.PriceList);
+            ticket.CopyLinesFrom(Ticket, true);
+            ticket.AddPayments(Ticket.Payments.Select(p => new DocumentPayment(parameters.Pos, parameters.Now(), p.Method, -p.PaidAmount,
+                -p.ChangeAmount, true, p.ExtraInformation)).ToArray());
+            var cancellation = Create(parameters.InvoiceCanBeEmitted(false), ticket);
+            IsFrozen = true;
+            DomainEvents.Raise(new DeliveryNoteCancelledEvent(this, cancellation));
+            return cancellation;
         }
     }
 
@@ -307,6 +414,11 @@ namespace CALVILIO.POS.Domain.Documents
         public virtual InvoiceContentType ContentType { get; protected set; }
         public virtual Invoice RelatedInvoice { get; protected set; }
         public virtual int PrintCount { get; set; }
+
+        public virtual void Printed()
+        {
+            PrintCount++;
+        }
         public virtual TicketType TicketType { get; protected set; }
 
         public virtual IEnumerable<IInvoiceItem> Items { get { return items.Select(i => i.Target); } }
@@ -330,9 +442,9 @@ namespace CALVILIO.POS.Domain.Documents
         public virtual decimal LastPaymentsChangeAmount { get { return LastPayments.Sum(p => p.ChangeAmount); } }
         public virtual decimal LastPaymentsAmount { get { return LastPaymentsPaidAmount - LastPaymentsChangeAmount; } }
 
-        public virtual IEnumerable<int> GetTicketIds()
+        public virtual int[] GetTicketIds()
         {
-            return items.Select(i => i.Ticket.Id);
+            return items.Select(i => i.Ticket.Id).ToArray();
         }
 
         private static Invoice Build(DocumentType type, CreateDocumentParams<CreateInvoiceParams, Invoice> p, InvoiceContentType content,
@@ -384,6 +496,7 @@ namespace CALVILIO.POS.Domain.Documents
 
         public static Invoice Create(CreateInvoiceParams parameters, SalesOrder salesOrder)
         {
+            salesOrder.Invoiced();
             return Create(parameters, salesOrder.Ticket);
         }
 
@@ -425,8 +538,55 @@ namespace CALVILIO.POS.Domain.Documents
         {
             var p = new CreateInvoiceParams(parameters.Type, parameters.SerialNumber, parameters.BusinessDay, parameters.Pos, parameters.User,
                 parameters.Payments);
+            if (parameters.Save != null)
+                p.SaveUsing(parameters.Save);
+            if (parameters.CreationDate.HasValue)
+                p.ForceCreationDate(parameters.CreationDate.Value);
             var item = new InvoiceItem(new InvoiceItem(ticket), true);
             return Build(parameters.Type, p, InvoiceContentType.Ticket, new IInvoiceItem[] { item }, ticket.Customer, ticket.PriceList.TicketType);
+        }
+
+        public static Invoice ConvertToStandard(ConvertToStandardParams parameters, Invoice basicInvoice)
+        {
+            var paid = basicInvoice.payments.Select(x => new CollectAmount(x.Method, x.PaidAmount - x.ChangeAmount, x.ExtraInformation)).ToArray();
+            var refundParams = new CreateRefundParams(parameters.Refund.Type, parameters.Refund.SerialNumber, parameters.Refund.BusinessDay,
+                parameters.Refund.Pos, parameters.Refund.User, paid.Select(x => new CollectAmount(x.Method, -x.Amount, x.ExtraInformation)));
+            if (parameters.Refund.Save != null)
+                refundParams.SaveUsing(parameters.Refund.Save);
+            Refund(refundParams, basicInvoice);
+            basicInvoice.IsFrozen = true;
+
+            var p = parameters.Invoice;
+            var invoiceParams = new CreateInvoiceParams(p.Type, p.SerialNumber, p.BusinessDay, p.Pos, p.User, paid);
+            if (p.Save != null)
+                invoiceParams.SaveUsing(p.Save);
+            var standard = Build(p.Type, invoiceParams, basicInvoice.ContentType, basicInvoice.items.Select(i => new InvoiceItem(i, false)).ToArray(),
+                parameters.Customer, basicInvoice.TicketType);
+            standard.RelatedInvoice = basicInvoice;
+            return standard;
+        }
+
+        // What was paid for the invoice, at closing and beforehand (prepayments of its tickets, notes or orders).
+        public virtual IEnumerable<DocumentPayment> AllPayments
+        {
+            get { return payments.Concat(items.SelectMany(i => i.Ticket.Payments)); }
+        }
+
+        // An invoice taken back for changes: the open ticket takes over its lines, and a refund (whose payments
+        // give back all that was paid) cancels it. A refund, or an invoice refunded already, can't be reopened.
+        public static Invoice Reopen(CreateRefundParams parameters, Invoice invoice, bool isRefunded, Ticket ticket)
+        {
+            if (invoice.RelatedInvoice != null || isRefunded)
+                throw new DomainException(string.Format("The invoice {0}-{1} is a refund or has been refunded and can not be reopened",
+                    invoice.SerialNumber.SerieName, invoice.SerialNumber.Number));
+            foreach (var item in invoice.items)
+                ticket.CopyLinesFrom(item.Ticket, false);
+            return Refund(parameters, invoice);
+        }
+
+        public virtual void ChangePayments(CreateInvoiceParams parameters)
+        {
+            ChangePayments(parameters.Payments);
         }
 
         public virtual void ChangePayments(IEnumerable<CollectAmount> amounts)
@@ -482,10 +642,15 @@ namespace CALVILIO.POS.Domain.Documents
             }
         }
 
-        // What Invoice.Items hands out: the delivery note itself for a delivery-note line, else this line.
+        public virtual IEnumerable<TicketLine> Lines { get { return Ticket.Lines; } }
+        public virtual TicketPayments Payments { get { return Ticket.Payments; } }
+        public virtual IEnumerable<Offer> Offers { get { return Ticket.Offers; } }
+        public virtual TicketType TicketType { get { return Ticket.PriceList.TicketType; } }
+
+        // What Invoice.Items hands out: the delivery note itself for a delivery-note line, else its ticket.
         public virtual IInvoiceItem Target
         {
-            get { return !IsRefund && DeliveryNote != null ? (IInvoiceItem)DeliveryNote : this; }
+            get { return DeliveryNote != null ? (IInvoiceItem)DeliveryNote : Ticket; }
         }
     }
 

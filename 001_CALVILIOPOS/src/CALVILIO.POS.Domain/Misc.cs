@@ -193,9 +193,9 @@ namespace CALVILIO.POS.Domain.ScaleSystem
                 keys.Add(key);
         }
 
-        public virtual ScaleKey GetKeyAt(int table, int row, int column)
+        public virtual Maybe<ScaleKey> GetKeyAt(int table, int row, int column)
         {
-            return keys.FirstOrDefault(k => k.Table == table && k.Row == row && k.Column == column);
+            return keys.FirstOrDefault(k => k.Table == table && k.Row == row && k.Column == column).ToMaybe();
         }
 
         // Keys are numbered from 1, row by row within a table.

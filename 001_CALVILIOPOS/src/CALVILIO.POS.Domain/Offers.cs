@@ -95,6 +95,8 @@ namespace CALVILIO.POS.Domain.Offers
         public OfferSchedule()
         {
             Monday = Tuesday = Wednesday = Thursday = Friday = Saturday = Sunday = true;
+            StartTime = DateTime.Today;
+            EndTime = StartTime.AddDays(1).AddSeconds(-1);
         }
 
         public virtual bool Monday { get; set; }
@@ -104,10 +106,11 @@ namespace CALVILIO.POS.Domain.Offers
         public virtual bool Friday { get; set; }
         public virtual bool Saturday { get; set; }
         public virtual bool Sunday { get; set; }
-        public virtual TimeSpan? StartTime { get; protected set; }
-        public virtual TimeSpan? EndTime { get; protected set; }
+        // Only the time of day of StartTime and EndTime counts.
+        public virtual DateTime StartTime { get; set; }
+        public virtual DateTime EndTime { get; set; }
 
-        public virtual void SetTimeInterval(TimeSpan? start, TimeSpan? end)
+        public virtual void SetTimeInterval(DateTime start, DateTime end)
         {
             StartTime = start;
             EndTime = end;
@@ -117,8 +120,8 @@ namespace CALVILIO.POS.Domain.Offers
         {
             bool[] days = { Sunday, Monday, Tuesday, Wednesday, Thursday, Friday, Saturday };
             if (!days[(int)moment.DayOfWeek]) return false;
-            var t = moment.TimeOfDay;
-            return (!StartTime.HasValue || t >= StartTime.Value) && (!EndTime.HasValue || t <= EndTime.Value);
+            TimeSpan t = moment.TimeOfDay, start = StartTime.TimeOfDay, end = EndTime.TimeOfDay;
+            return start <= end ? t >= start && t <= end : t >= start || t <= end;
         }
 
         public override string ToString()
@@ -126,14 +129,16 @@ namespace CALVILIO.POS.Domain.Offers
             var names = new[] { "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" };
             bool[] days = { Monday, Tuesday, Wednesday, Thursday, Friday, Saturday, Sunday };
             var text = string.Join(", ", names.Where((n, i) => days[i]));
-            if (StartTime.HasValue || EndTime.HasValue)
-                text += string.Format(" {0:hh\\:mm}-{1:hh\\:mm}", StartTime ?? TimeSpan.Zero, EndTime ?? new TimeSpan(23, 59, 0));
+            text += string.Format(" {0:HH\\:mm}-{1:HH\\:mm}", StartTime, EndTime);
             return text;
         }
     }
 
     public class Offer : LogicalDeletionEntity<Offer>
     {
+        // The offer of a ticket line that has none: id 0 and an empty code.
+        public static readonly Offer Null = new Offer { Code = string.Empty, Name = string.Empty };
+
         public Offer()
         {
             Schedule = new OfferSchedule();
@@ -180,6 +185,16 @@ namespace CALVILIO.POS.Domain.Offers
             Offer = offer;
             Quantity = quantity;
         }
+
+        // An offer known only by its id and code, as an imported document names it.
+        public AppliedOffer(int id, string code)
+        {
+            Id = id;
+            Code = code;
+        }
+
+        public int Id { get; private set; }
+        public string Code { get; private set; }
 
         public Offer Offer { get; private set; }
         public decimal Quantity { get; private set; }

@@ -77,8 +77,11 @@ namespace CALVILIO.POS.Domain.Ordering
         public virtual Lot Lot { get; set; }
         public virtual string[] SerialNumbers { get; set; }
         public virtual bool HasBeenPrinted { get; set; }
-        public virtual NamedDiscount AppliedDiscount { get; set; }
-        public virtual Offer AppliedOffer { get; set; }
+        // A line with no discount or offer gives their Null objects, as the mappers and exporters read them.
+        private NamedDiscount appliedDiscount;
+        private Offer appliedOffer;
+        public virtual NamedDiscount AppliedDiscount { get { return appliedDiscount ?? NamedDiscount.Null; } set { appliedDiscount = value == NamedDiscount.Null ? null : value; } }
+        public virtual Offer AppliedOffer { get { return appliedOffer ?? Offer.Null; } set { appliedOffer = value == Offer.Null ? null : value; } }
 
         public virtual bool HasDiscountRate { get { return DiscountRate != 0; } }
         public virtual bool HasCashDiscount { get { return CashDiscount != 0; } }
@@ -102,6 +105,14 @@ namespace CALVILIO.POS.Domain.Ordering
         public virtual decimal TotalAmount
         {
             get { return GrossAmount - DiscountPercentageInCash - CashDiscount; }
+        }
+
+        /// <summary>Runs the change and tells whether it turned a line that cost something into a free one.</summary>
+        public virtual bool IsChangedIntoFreeAfter(Action change)
+        {
+            var wasCharged = TotalAmount != 0;
+            change();
+            return wasCharged && TotalAmount == 0;
         }
     }
 
@@ -140,11 +151,19 @@ namespace CALVILIO.POS.Domain.Ordering
         }
     }
 
-    public class Ticket : Entity<Ticket>
+    public class Ticket : Entity<Ticket>, IInvoiceItem
     {
         private IList<TicketLine> lines = new List<TicketLine>();
         private IList<DocumentPayment> payments = new List<DocumentPayment>();
         private IList<Offer> offers = new List<Offer>();
+
+        public virtual int PrintCount { get; protected set; }
+
+        // Counts one more print of the ticket; the first print gives 1, any later one is a reprint.
+        public virtual void Printed()
+        {
+            PrintCount++;
+        }
 
         protected Ticket()
         {
@@ -173,6 +192,8 @@ namespace CALVILIO.POS.Domain.Ordering
         public virtual bool IsInUse { get; set; }
 
         public virtual IEnumerable<TicketLine> Lines { get { return lines; } }
+        Ticket IInvoiceItem.Ticket { get { return this; } }
+        public virtual TicketType TicketType { get { return PriceList == null ? TicketType.Ticket : PriceList.TicketType; } }
         public virtual IEnumerable<Offer> Offers { get { return offers; } }
         public virtual TicketPayments Payments { get { return new TicketPayments(payments); } }
         public virtual bool IsEmpty { get { return !lines.Any(); } }
@@ -229,7 +250,7 @@ namespace CALVILIO.POS.Domain.Ordering
             if (compact && (serialNumbers == null || serialNumbers.Length == 0))
             {
                 var existing = lines.FirstOrDefault(l => l.Product.ProductId == product.ProductId && l.UnitPrice == product.Price
-                    && !l.HasDiscountRate && !l.HasCashDiscount && l.AppliedOffer == null && Equals(l.Lot, lot)
+                    && !l.HasDiscountRate && !l.HasCashDiscount && l.AppliedOffer == Offer.Null && Equals(l.Lot, lot)
                     && !l.SerialNumbers.Any() && SameAttributes(l.Product.Attributes, product.Attributes));
                 if (existing != null)
                 {
@@ -310,6 +331,65 @@ namespace CALVILIO.POS.Domain.Ordering
             line.UserId = userId;
         }
 
+        public virtual void SetQuantity(TicketLine line, decimal quantity)
+        {
+            CheckNotFrozen();
+            if (quantity == 0)
+                throw new DomainException(string.Format("The quantity of the line {0} can not be zero", line.Id));
+            line.Quantity = quantity;
+        }
+
+        public virtual void SetNewPrice(TicketLine line, decimal price)
+        {
+            CheckNotFrozen();
+            line.UnitPrice = price;
+        }
+
+        public virtual void SetLot(TicketLine line, Lot lot)
+        {
+            CheckNotFrozen();
+            line.Lot = lot;
+        }
+
+        public virtual void SetSerialNumbers(TicketLine line, string[] serialNumbers)
+        {
+            CheckNotFrozen();
+            line.SerialNumbers = serialNumbers ?? new string[0];
+        }
+
+        /// <summary>A line already printed (sent to the kitchen, say) is taken off only through this call.</summary>
+        public virtual void RemovePrintedLine(TicketLine line)
+        {
+            CheckNotFrozen();
+            if (!line.HasBeenPrinted)
+                throw new DomainException(string.Format("The line {0} of the ticket {1} has not been printed", line.Id, Id));
+            lines.Remove(line);
+        }
+
+        /// <summary>The lines take the prices of the new list where it has them.</summary>
+        public virtual void ChangePriceList(PriceList priceList)
+        {
+            CheckNotFrozen();
+            PriceList = priceList;
+            foreach (var line in lines.Where(l => priceList.HasProduct(l.Product.ProductId)))
+                line.UnitPrice = priceList.GetPrice(line.Product.ProductId);
+        }
+
+        /// <summary>
+        /// An invoice for a named customer carries the customer's tax id: when the ticket's copy of
+        /// the customer has none, it is taken again from the customer's current record.
+        /// </summary>
+        public virtual void UpdateCustomerCifIfNeeded(string invoiceType, Repositories.ICustomerRepository customerRepository)
+        {
+            if (Customer == null || Customer.Id == 0 || string.IsNullOrEmpty(invoiceType) || !string.IsNullOrEmpty(Customer.Cif))
+                return;
+            var customer = customerRepository.FindById(Customer.Id);
+            if (customer == null || string.IsNullOrEmpty(customer.Cif))
+                return;
+            Customer = new BuyerCustomer(customer.Id, customer.Cif, customer.FiscalName, customer.BusinessName,
+                Customer.DiscountRate, Customer.ApplySurcharge, customer.Address);
+        }
+
         public virtual void SetNamedDiscount(NamedDiscount discount)
         {
             CheckNotFrozen();
@@ -339,10 +419,42 @@ namespace CALVILIO.POS.Domain.Ordering
             line.CashDiscount = cashDiscount;
         }
 
+        public virtual DateTime? FrozenDate { get; protected set; }
+
         public virtual void Freeze()
         {
+            if (!IsFrozen)
+                FrozenDate = SystemTime.Now();
             IsFrozen = true;
             IsInUse = false;
+        }
+
+        public virtual void Unfreeze()
+        {
+            IsFrozen = false;
+            FrozenDate = null;
+        }
+
+        // Takes over another ticket's price list, customer, discounts, offers and lines; negated, the lines give back
+        // what the other ticket sold (a cancellation).
+        public virtual void CopyLinesFrom(Ticket source, bool negate)
+        {
+            CheckNotFrozen();
+            var sign = negate ? -1m : 1m;
+            PriceList = source.PriceList;
+            Customer = source.Customer;
+            DiscountRate = source.DiscountRate;
+            CashDiscount = sign * source.CashDiscount;
+            AppliedDiscount = source.AppliedDiscount;
+            IsDefaultDiscountApplied = source.IsDefaultDiscountApplied;
+            foreach (var l in source.Lines)
+                lines.Add(new TicketLine(l.UserId, l.WarehouseId, l.Product, sign * l.Quantity, l.Lot, l.SerialNumbers)
+                {
+                    UnitPrice = l.UnitPrice, UnitCostPrice = l.UnitCostPrice, DiscountRate = l.DiscountRate, CashDiscount = sign * l.CashDiscount,
+                    AppliedDiscount = l.AppliedDiscount, AppliedOffer = l.AppliedOffer, HasBeenPrinted = l.HasBeenPrinted
+                });
+            foreach (var offer in source.Offers.Where(o => !offers.Contains(o)))
+                offers.Add(offer);
         }
     }
 
@@ -351,9 +463,12 @@ namespace CALVILIO.POS.Domain.Ordering
         public bool IsTrainingMode { get; set; }
         public Pos Pos { get; set; }
         public User User { get; set; }
+        public Warehouse.Warehouse Warehouse { get; set; }
+        public DateTime Date { get; set; }
         public DateTime? DeliveryDate { get; set; }
+        public Address Delivery { get; set; }
         public string Notes { get; set; }
-        public Func<SerialNumber> SerialNumber { get; set; }
+        public SerialNumber SerialNumber { get; set; }
         public IEnumerable<CollectAmount> Payments { get; set; }
     }
 
@@ -370,8 +485,10 @@ namespace CALVILIO.POS.Domain.Ordering
         public virtual DateTime Date { get; protected set; }
         public virtual DateTime BusinessDay { get; protected set; }
         public virtual DateTime? DeliveryDate { get; set; }
+        public virtual Address Delivery { get; protected set; }
         public virtual string Notes { get; set; }
         public virtual bool IsFrozen { get; protected set; }
+        public virtual int PrintCount { get; protected set; }
 
         public virtual DocumentAmount Amount { get { return Ticket.Amount; } }
         public virtual TicketPayments Payments { get { return Ticket.Payments; } }
@@ -386,10 +503,11 @@ namespace CALVILIO.POS.Domain.Ordering
                 Ticket = ticket,
                 Pos = parameters.Pos,
                 User = parameters.User,
-                SerialNumber = parameters.SerialNumber != null ? parameters.SerialNumber() : null,
-                Date = SystemTime.Now(),
+                SerialNumber = parameters.SerialNumber,
+                Date = parameters.Date == default(DateTime) ? SystemTime.Now() : parameters.Date,
                 BusinessDay = ticket.BusinessDay,
                 DeliveryDate = parameters.DeliveryDate,
+                Delivery = parameters.Delivery,
                 Notes = parameters.Notes
             };
             if (parameters.Payments != null)
@@ -405,7 +523,7 @@ namespace CALVILIO.POS.Domain.Ordering
             {
                 Pos = parameters.Pos,
                 User = parameters.User,
-                SerialNumber = parameters.SerialNumber,
+                SerialNumber = parameters.SerialNumber != null ? parameters.SerialNumber() : null,
                 DeliveryDate = parameters.DeliveryDate,
                 Notes = parameters.Notes,
                 Payments = parameters.Payments
@@ -417,14 +535,48 @@ namespace CALVILIO.POS.Domain.Ordering
 
         public virtual void AddPayments(IEnumerable<CollectAmount> amounts)
         {
-            Ticket.AddPayments(amounts.Select(a => a.ToPayment(Pos, SystemTime.Now(), true)).ToArray());
+            AddPayments(amounts.Select(a => a.ToPayment(Pos, SystemTime.Now(), true)).ToArray());
+        }
+
+        public virtual void AddPayments(IEnumerable<DocumentPayment> payments)
+        {
+            Ticket.AddPayments(payments);
             DomainEvents.Raise(new SalesOrderPaymentAddedEvent(this));
+        }
+
+        // Counts one more print of the order; a count above 1 means a reprint.
+        public virtual void Printed()
+        {
+            PrintCount++;
         }
 
         public virtual void Cancel()
         {
+            CheckIsPending();
             IsFrozen = true;
             DomainEvents.Raise(new SalesOrderCancelledEvent(this));
+        }
+
+        public virtual void Invoiced()
+        {
+            IsFrozen = true;
+        }
+
+        // An order taken back for changes: its ticket is open again and the draft keeps the order's number,
+        // delivery date and notes for when it is ordered again. The order itself is then deleted.
+        public virtual SalesOrderDraft Reopen()
+        {
+            CheckIsPending();
+            Ticket.Unfreeze();
+            return new SalesOrderDraft(Ticket, SerialNumber, DeliveryDate ?? Date, Notes);
+        }
+
+        // An invoiced or cancelled order is closed for good.
+        public virtual void CheckIsPending()
+        {
+            if (IsFrozen)
+                throw new DomainException(string.Format("The sales order {0}-{1} is invoiced or cancelled already",
+                    SerialNumber == null ? null : SerialNumber.SerieName, SerialNumber == null ? Id : SerialNumber.Number));
         }
     }
 }

@@ -70,7 +70,8 @@ namespace CALVILIO.POS.Domain.Printing.Tickets
 
     public static class DefaultPrintTemplates
     {
-        public const int ESCPOS_CONFIGURATION_RECEIPT_NO_COMPANY_ID = 1;
+        // The receipt configuration without company data, as the ESC/POS configuration catalogue names it.
+        public static readonly global::System.Guid ESCPOS_CONFIGURATION_RECEIPT_NO_COMPANY_ID = new global::System.Guid("00000000-0000-0000-0000-000000000001");
 
         public static EscPosTemplate CreateDefaultEscPosTemplate(string languageCode)
         {
@@ -152,7 +153,7 @@ namespace CALVILIO.POS.Domain.Printing.Tickets.EscPos
 {
     public class TemplateConfiguration
     {
-        public virtual int Id { get; set; }
+        public virtual Guid Id { get; set; }
         public virtual string Description { get; set; }
         public virtual int NumberOfColumns { get; set; }
     }
@@ -184,11 +185,20 @@ namespace CALVILIO.POS.Domain.Printing.Tickets.EscPos
         {
             var builder = new StringBuilder();
             foreach (var text in Header.OfType<TextElement>())
-                builder.AppendLine(text.Text);
-            builder.AppendLine("{BODY}");
+                builder.AppendLine(Formatted(text));
+            builder.Append(PrintedDocument.BodyTemplate(Configuration != null && Configuration.NumberOfColumns > 0 ? Configuration.NumberOfColumns : 42));
             foreach (var text in Footer.OfType<TextElement>())
-                builder.AppendLine(text.Text);
+                builder.AppendLine(Formatted(text));
             return builder.ToString();
+        }
+
+        // The text's format as the printer markup that the ESC/POS converter reads (<b>, <u>, <dh>, <dw>).
+        private static string Formatted(TextElement text)
+        {
+            var format = text.Format ?? new TextFormat();
+            var tags = (format.Bold ? "b," : "") + (format.Underlined ? "u," : "") + (format.DoubleHeight ? "dh," : "") + (format.DoubleWidth ? "dw," : "");
+            var names = tags.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            return string.Concat(names.Select(n => "<" + n + ">")) + text.Text + string.Concat(names.Reverse().Select(n => "</" + n + ">"));
         }
     }
 
@@ -320,7 +330,17 @@ namespace CALVILIO.POS.Domain.Printing.Data
             Invoice = invoice;
             Template = template;
             PrintingTestPage = printingTestPage;
+            Document = invoice != null ? PrintedDocument.From(invoice) : null;
         }
+
+        // A document that is not an invoice (ticket, delivery note, sales order, cancellation) printed with a template.
+        public DocumentPrintData(PrintedDocument document, PrintTemplate template)
+        {
+            Template = template;
+            Document = document;
+        }
+
+        public PrintedDocument Document { get; protected set; }
 
         public Invoice Invoice { get; private set; }
         public PrintTemplate Template { get; private set; }
@@ -348,6 +368,7 @@ namespace CALVILIO.POS.Domain.Printing.Data
             MajorGroups = majorGroups;
             Company = company;
             IsCopy = isCopy;
+            Document.IsCopy = isCopy;
             Translate = translate;
         }
 

@@ -66,6 +66,7 @@ namespace CALVILIO.POS.Domain.Repositories
     public interface ICancellationRepository
     {
         Cancellation FindByTicketId(int ticketId);
+        void Save(Cancellation cancellation);
         void DeleteBefore(DateTime date);
     }
 
@@ -85,9 +86,9 @@ namespace CALVILIO.POS.Domain.Repositories
 
     public interface ICustomerRepository : ICrudRepository<Customer>
     {
-        IList<Customer> FindAllForEmailing();
+        Customer[] FindAllForEmailing();
         Customer FindByCardNumber(string cardNumber);
-        IList<Customer> FindByIds(IEnumerable<int> ids);
+        Customer[] FindByIds(IEnumerable<int> ids);
         IList<Customer> FindByOffer(Offer offer);
         IList<Customer> FindByText(string text);
     }
@@ -95,9 +96,10 @@ namespace CALVILIO.POS.Domain.Repositories
     public interface IDeliveryNoteRepository
     {
         DeliveryNote FindById(int id);
-        IList<DeliveryNote> FindByIds(IEnumerable<int> ids);
+        DeliveryNote[] FindByIds(IEnumerable<int> ids);
         DeliveryNote FindByTicketId(int ticketId);
-        IList<DeliveryNote> FindByBusinessDay(DateTime businessDay);
+        DeliveryNote[] FindByBusinessDay(DateTime businessDay);
+        void Save(DeliveryNote note);
         void DeleteBefore(DateTime date);
     }
 
@@ -112,12 +114,12 @@ namespace CALVILIO.POS.Domain.Repositories
     public interface IEscPosTemplateConfigurationRepository
     {
         IList<TemplateConfiguration> FindAll();
-        TemplateConfiguration FindById(int id);
+        TemplateConfiguration FindById(Guid id);
     }
 
     public interface IFamilyRepository : ICrudRepository<Family>
     {
-        IList<Family> FindChildren(Family parent);
+        IList<Family> FindChildren(int parentId);
         IList<Family> FindParents();
     }
 
@@ -134,10 +136,11 @@ namespace CALVILIO.POS.Domain.Repositories
         Invoice FindById(int id);
         IList<Invoice> FindByIds(IEnumerable<int> ids);
         IList<Invoice> FindByBusinessDay(DateTime businessDay);
-        Invoice FindBySerialNumber(string serieName, int number, bool isTraining);
-        Invoice FindByTicketId(int ticketId, bool isRefund);
+        Invoice FindBySerialNumber(string serieName, int number, CALVILIO.POS.Common.Documents.InvoiceProfile profile);
+        Invoice FindByTicketId(int ticketId, CALVILIO.POS.Common.Documents.InvoiceProfile profile);
         IList<Invoice> FindNonMigratedUpTo(DateTime date);
         IList<Invoice> FindRefundsOf(Invoice invoice);
+        IList<Invoice> FindRefundsOf(int invoiceId);
         void DeleteBefore(DateTime date);
     }
 
@@ -151,7 +154,7 @@ namespace CALVILIO.POS.Domain.Repositories
 
     public interface IOfferRepository : ICrudRepository<Offer>
     {
-        IList<Offer> FindApplicableOn(DateTime date, Customer customer);
+        IList<Offer> FindApplicableOn(DateTime date, CALVILIO.POS.Common.Offers.OfferApplicationMode mode);
     }
 
     public interface IPosCloseOutRepository
@@ -180,7 +183,7 @@ namespace CALVILIO.POS.Domain.Repositories
         IList<Product> FindByCategory(Category category);
         IList<Product> FindByFamily(Family family);
         Product FindByPriceLookUpCode(string code);
-        Product FindByPriceLookUpCode(string code, int excludedProductId);
+        PricedProduct FindByPriceLookUpCode(string code, int priceListId);
         IList<Product> FindDirectSaleEnabled();
         IList<Product> FindForInventory();
         IList<Product> FindForLots();
@@ -211,6 +214,7 @@ namespace CALVILIO.POS.Domain.Repositories
         SalesOrder GetById(int id);
         SalesOrder GetByTicketId(int ticketId);
         IList<SalesOrder> FindByBusinessDay(DateTime businessDay);
+        void Delete(SalesOrder order);
         void DeleteBefore(DateTime date);
     }
 
@@ -246,8 +250,8 @@ namespace CALVILIO.POS.Domain.Repositories
         Ticket CreateFor(Pos pos, User user);
         Ticket GetForModification(int id);
         Ticket GetForReadOnly(int id);
-        IList<OpenTicket> FindOpened(int userId);
-        Ticket FindBySerialNumber(string serieName, int number, bool isTraining);
+        IList<OpenTicket> FindOpened(CALVILIO.POS.Common.Maybe<User> user);
+        Ticket FindBySerialNumber(string serieName, int number, CALVILIO.POS.Common.Documents.InvoiceProfile profile);
         void Delete(Ticket ticket);
         void DeleteBefore(DateTime date);
     }
@@ -279,7 +283,7 @@ namespace CALVILIO.POS.Domain.Repositories
 
     public interface IWarehouseRepository : ICrudRepository<WarehouseEntity>
     {
-        bool CanDelete(WarehouseEntity warehouse);
+        bool CanDelete(int warehouseId);
     }
 
     public interface IZapperOperationRepository

@@ -99,6 +99,11 @@ namespace CALVILIO.POS.Domain.Restaurant
             get { return offers; }
         }
 
+        public virtual void RemoveOffer(Offer offer)
+        {
+            offers.Remove(offer);
+        }
+
         public virtual void SetOffers(IEnumerable<Offer> newOffers)
         {
             offers.Clear();
@@ -175,18 +180,6 @@ namespace CALVILIO.POS.Domain.Restaurant
         public virtual string Name { get; set; }
     }
 
-    public enum SearchMode
-    {
-        ByName = 0,
-        ByBarcode = 1
-    }
-
-    public enum FlowAction
-    {
-        ReturnToLogin = 0,
-        StayInSale = 1
-    }
-
     public enum TraceabilityMode
     {
         Global = 0,
@@ -197,7 +190,8 @@ namespace CALVILIO.POS.Domain.Restaurant
     public enum ReferenceCostPriceUpdateMode
     {
         None = 0,
-        ForcedUpdate = 1
+        ForcedUpdate = 1,
+        Undefined = 2
     }
 
     public class SerialPortConfiguration
@@ -330,6 +324,21 @@ namespace CALVILIO.POS.Domain.Restaurant
         public virtual PosGroup Group { get; set; }
         public virtual Warehouse.Warehouse Warehouse { get; set; }
         public virtual PriceList DefaultPriceList { get; set; }
+
+        private PriceList priceList;
+
+        /// <summary>The price list in force: the one the scheduler applied, else the default one.</summary>
+        public virtual PriceList PriceList
+        {
+            get { return priceList ?? DefaultPriceList; }
+            set { priceList = value; }
+        }
+
+        /// <summary>The till sells from this list from now on.</summary>
+        public virtual void SetCurrentPriceList(PriceList list)
+        {
+            priceList = list;
+        }
         public virtual Catalogue.IProductGroup DefaultProductGroup { get; set; }
         public virtual ActionDisplayProfile ActionDisplayProfile { get; set; }
         public virtual FlowAction AfterCloseTicketAction { get; set; }
@@ -353,11 +362,12 @@ namespace CALVILIO.POS.Domain.Restaurant
         public virtual User OpenerUser { get; protected set; }
         public virtual decimal InitialAmount { get; protected set; }
         public virtual decimal CurrentAmount { get; protected set; }
+        public virtual DateTime? LastPartialBalanceDate { get; protected set; }
 
-        // The price list in force: the default one (the schedule is applied by the server's PriceListManager).
-        public virtual PriceList PriceList
+        // A partial balance covers what happened since the previous one (or since the day was opened).
+        public virtual void LastPartialBalanceWasAt(DateTime date)
         {
-            get { return DefaultPriceList; }
+            LastPartialBalanceDate = date;
         }
 
         public virtual bool IsDayOpened
@@ -497,30 +507,33 @@ namespace CALVILIO.POS.Domain.Restaurant
         public virtual TimeSpan? StartTime { get; protected set; }
         public virtual TimeSpan? EndTime { get; protected set; }
         public virtual PriceListScheduleDateKind DateKind { get; protected set; }
-        public virtual DateTime? FromDate { get; protected set; }
-        public virtual DateTime? ToDate { get; protected set; }
+        public virtual DateTime FromDate { get; protected set; }
+        public virtual DateTime ToDate { get; protected set; }
 
-        public virtual void SetTimeInterval(TimeSpan? startTime, TimeSpan? endTime)
+        public virtual PriceListSchedule SetTimeInterval(TimeSpan? startTime, TimeSpan? endTime)
         {
             StartTime = startTime;
             EndTime = endTime;
+            return this;
         }
 
         public virtual void ValidOnAnyDate()
         {
             DateKind = PriceListScheduleDateKind.AnyDate;
-            FromDate = ToDate = null;
+            FromDate = ToDate = default(DateTime);
         }
 
+        /// <summary>Valid from the given date on (the kind StartingFromDate); the end date is not used.</summary>
         public virtual void ValidOnlyOn(DateTime date)
         {
-            DateKind = PriceListScheduleDateKind.SingleDate;
-            FromDate = ToDate = date.Date;
+            DateKind = PriceListScheduleDateKind.StartingFromDate;
+            FromDate = date.Date;
+            ToDate = default(DateTime);
         }
 
         public virtual void ValidOnlyBetween(DateTime from, DateTime to)
         {
-            DateKind = PriceListScheduleDateKind.DateRange;
+            DateKind = PriceListScheduleDateKind.DatesBetween;
             FromDate = from.Date;
             ToDate = to.Date;
         }
@@ -528,8 +541,19 @@ namespace CALVILIO.POS.Domain.Restaurant
         public virtual bool IsValidAt(DateTime moment)
         {
             var date = moment.Date;
-            if (FromDate.HasValue && date < FromDate.Value) return false;
-            if (ToDate.HasValue && date > ToDate.Value) return false;
+            switch (DateKind)
+            {
+                case PriceListScheduleDateKind.SingleDate:
+                    if (date != FromDate) return false;
+                    break;
+                case PriceListScheduleDateKind.StartingFromDate:
+                    if (date < FromDate) return false;
+                    break;
+                case PriceListScheduleDateKind.DateRange:
+                case PriceListScheduleDateKind.DatesBetween:
+                    if (date < FromDate || date > ToDate) return false;
+                    break;
+            }
             bool[] days = { Sunday, Monday, Tuesday, Wednesday, Thursday, Friday, Saturday };
             if (!days[(int)moment.DayOfWeek]) return false;
             var time = moment.TimeOfDay;
@@ -548,10 +572,28 @@ namespace CALVILIO.POS.Domain.Restaurant
 
         public IList<PriceListSchedule> Schedules { get; private set; }
 
+        public void Clear()
+        {
+            Schedules.Clear();
+        }
+
+        public void Add(PriceListSchedule schedule)
+        {
+            Schedules.Add(schedule);
+        }
+
         public PriceList GetPriceListFor(Pos pos, DateTime moment)
         {
             var schedule = Schedules.FirstOrDefault(x => Equals(x.Pos, pos) && x.IsValidAt(moment));
             return schedule != null ? schedule.PriceList : pos.DefaultPriceList;
+        }
+
+        /// <summary>Puts in force on every point of sale the price list its schedule gives for now.</summary>
+        public void Apply(IEnumerable<Pos> allPos)
+        {
+            var now = SystemTime.Now();
+            foreach (var pos in allPos)
+                pos.PriceList = GetPriceListFor(pos, now);
         }
     }
 
@@ -576,6 +618,11 @@ namespace CALVILIO.POS.Domain.Restaurant
         {
             LastNumber++;
             return new SerialNumber(Name, LastNumber);
+        }
+
+        public virtual SerialNumber GenerateSerialNumber()
+        {
+            return Next();
         }
     }
 
@@ -647,10 +694,7 @@ namespace CALVILIO.POS.Domain.Restaurant
         public virtual UserProfile Profile { get; set; }
         public virtual Style Style { get; set; }
 
-        public virtual bool IsTrainee
-        {
-            get { return Profile != null && Profile.IsTrainee; }
-        }
+        public virtual bool IsTrainee { get; set; }
     }
 
     public class Appointment : Entity<Appointment>
@@ -683,6 +727,13 @@ namespace CALVILIO.POS.Domain.Restaurant
             Status = AppointmentStatus.Closed;
             CloserUser = user;
             CloserPos = pos;
+        }
+
+        public virtual void Reopen()
+        {
+            Status = AppointmentStatus.Pending;
+            CloserUser = null;
+            CloserPos = null;
         }
 
         public virtual void Cancel(User user, Pos pos)
@@ -719,6 +770,11 @@ namespace CALVILIO.POS.Domain
         public virtual Serie TrainingSalesOrderSerie { get; set; }
         public virtual Serie TrainingBasicRefundSerie { get; set; }
         public virtual Serie TrainingStandardRefundSerie { get; set; }
+
+        public virtual Serie GetSalesOrderSerie(bool isTrainingMode)
+        {
+            return isTrainingMode ? TrainingSalesOrderSerie : SalesOrderSerie;
+        }
     }
 
     public static class EntityExtensions

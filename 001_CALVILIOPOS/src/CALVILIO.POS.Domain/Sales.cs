@@ -52,6 +52,7 @@ namespace CALVILIO.POS.Domain.Repositories
     public interface ISalesOrderDraftRepository
     {
         SalesOrderDraft FindByTicketId(int ticketId);
+        void Save(SalesOrderDraft draft);
         void DeleteByTicket(Ticket ticket);
         void DeleteBefore(DateTime businessDay);
     }

@@ -33,7 +33,6 @@ namespace CALVILIO.POS.Domain.Security
         protected IList<CustomPermission> customPermissions = new List<CustomPermission>();
 
         public virtual string Name { get; set; }
-        public virtual bool IsTrainee { get; set; }
         public abstract bool IsAdmin { get; }
 
         public virtual IEnumerable<Permission> GetPermissions()
@@ -103,6 +102,11 @@ namespace CALVILIO.POS.Domain.Security
                 permissions.Add(permission);
         }
 
+        public virtual void RemoveCustomPermission(CustomPermission permission)
+        {
+            customPermissions.Remove(permission);
+        }
+
         public virtual void SetCustomPermissions(IEnumerable<CustomPermission> newPermissions)
         {
             customPermissions.Clear();
@@ -113,6 +117,9 @@ namespace CALVILIO.POS.Domain.Security
 
     public class NamedDiscount : Entity<NamedDiscount>, IStylable
     {
+        // The discount of a ticket line that has none: id 0 and an empty code.
+        public static readonly NamedDiscount Null = new NamedDiscount { Code = string.Empty, Name = string.Empty };
+
         protected NamedDiscount()
         {
         }

@@ -18,7 +18,7 @@ namespace CALVILIO.POS.Domain.Services
     public interface ICostPriceCalculator
     {
         decimal GetUpdatedCostPrice(Product product);
-        decimal? GetPrecomputedCostPrice(int productId);
+        decimal GetPrecomputedCostPrice(int productId);
     }
 
     public interface IEmailSender
@@ -56,7 +56,7 @@ namespace CALVILIO.POS.Domain.Services
 
     public interface ICashTransactionPrintingService
     {
-        PrintPreview GetCashTransactionPrintPreview(CashTransaction transaction);
+        string GetCashTransactionPrintPreview(CashTransaction transaction);
         void PrintCashTransaction(CashTransaction transaction, string printerName);
     }
 
@@ -217,9 +217,11 @@ namespace CALVILIO.POS.Domain.Services.Impl
             this.printer = printer;
         }
 
-        protected void PrintFromTemplateFile(string printerName, string templateFile, string languageCode, DocumentDataSource dataSource)
+        // The caller (EscPosReportPrintingService) passes the template first and the printer second; a template named
+        // without a folder is a file shipped next to the program.
+        protected void PrintFromTemplateFile(string templateFile, string printerName, string languageCode, DocumentDataSource dataSource)
         {
-            var content = System.IO.File.ReadAllText(templateFile);
+            var content = System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, templateFile));
             printer.Print(printerName, converter.Convert(builder.BuildFromContent(content, languageCode, dataSource)));
         }
     }

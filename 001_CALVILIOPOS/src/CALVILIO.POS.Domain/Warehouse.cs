@@ -10,7 +10,7 @@ using CALVILIO.POS.Domain.Restaurant;
 
 namespace CALVILIO.POS.Domain.Warehouse
 {
-    public class Warehouse : Entity<Warehouse>
+    public class Warehouse : LogicalDeletionEntity<Warehouse>
     {
         public static readonly Warehouse Null = new Warehouse(string.Empty, new Address(string.Empty, string.Empty, string.Empty, string.Empty));
 
@@ -136,6 +136,16 @@ namespace CALVILIO.POS.Domain.Warehouse
             get { return DiscountRate * 100m; }
         }
 
+        public virtual bool HasCashDiscount
+        {
+            get { return CashDiscount != 0m; }
+        }
+
+        public virtual bool HasDiscountRate
+        {
+            get { return DiscountRate != 0m; }
+        }
+
         protected decimal LineAmount(decimal quantity)
         {
             return Math.Round(quantity * PricePerPurchaseUnit * (1 - DiscountRate) - CashDiscount, 2, MidpointRounding.AwayFromZero);
@@ -175,7 +185,7 @@ namespace CALVILIO.POS.Domain.Warehouse
         }
 
         public IncomingDeliveryNoteLine(PurchasedProduct product, decimal quantity, decimal price, decimal cashDiscount,
-            decimal discountRate, Lot lot, int purchaseOrderLineId, IEnumerable<string> serialNumbers)
+            decimal discountRate, Lot lot, int? purchaseOrderLineId, IEnumerable<string> serialNumbers)
         {
             Product = product;
             QuantityInPurchaseUnit = quantity;
@@ -189,7 +199,7 @@ namespace CALVILIO.POS.Domain.Warehouse
 
         public virtual decimal QuantityInPurchaseUnit { get; set; }
         public virtual Lot Lot { get; protected set; }
-        public virtual int PurchaseOrderLineId { get; protected set; }
+        public virtual int? PurchaseOrderLineId { get; protected set; }
         public virtual string[] SerialNumbers { get; protected set; }
 
         public virtual decimal TotalAmount
@@ -287,7 +297,7 @@ namespace CALVILIO.POS.Domain.Warehouse
         }
 
         public virtual IncomingDeliveryNoteLine AddLine(PurchasedProduct product, decimal quantity, decimal price, decimal cashDiscount,
-            decimal discountRate, Lot lot, int purchaseOrderLineId, IEnumerable<string> serialNumbers)
+            decimal discountRate, Lot lot, int? purchaseOrderLineId, IEnumerable<string> serialNumbers)
         {
             var line = new IncomingDeliveryNoteLine(product, quantity, price, cashDiscount, discountRate, lot, purchaseOrderLineId, serialNumbers);
             lines.Add(line);
@@ -316,6 +326,16 @@ namespace CALVILIO.POS.Domain.Warehouse
         public static MovementSource SerialNumberFix()
         {
             return new MovementSource(MovementSourceType.SerialNumberFix);
+        }
+
+        public static MovementSource IncomingDeliveryNote()
+        {
+            return new MovementSource(MovementSourceType.IncomingDeliveryNote);
+        }
+
+        public static MovementSource StockChange()
+        {
+            return new MovementSource(MovementSourceType.StockChange);
         }
     }
 
@@ -467,6 +487,12 @@ namespace CALVILIO.POS.Domain.Warehouse
         public virtual StockedProduct Product { get; protected set; }
         public virtual decimal ExpectedStockInSaleUnit { get; protected set; }
         public virtual decimal ActualStockInSaleUnit { get; protected set; }
+
+        /// <summary>What the count adds to (positive) or takes from (negative) the expected stock.</summary>
+        public virtual decimal DifferenceInSaleUnit
+        {
+            get { return ActualStockInSaleUnit - ExpectedStockInSaleUnit; }
+        }
     }
 
     public class Inventory : Entity<Inventory>

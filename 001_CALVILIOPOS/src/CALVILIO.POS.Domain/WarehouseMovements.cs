@@ -59,5 +59,6 @@ namespace CALVILIO.POS.Domain.Services
     {
         void AddRange(IEnumerable<SerialNumberMovement> movements);
         string[] GetSerialNumbersInStockProduct(int warehouseId, int productId, DateTime upTo);
+        IList<SerialNumberMovement> FindMovements(string serialNumber, int? productId);
     }
 }

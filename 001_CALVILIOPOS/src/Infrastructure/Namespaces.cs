@@ -13,3 +13,10 @@ namespace CALVILIO.POS.Infrastructure.Zapper
     {
     }
 }
+
+namespace CALVILIO.POS.Infrastructure.Helpers
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

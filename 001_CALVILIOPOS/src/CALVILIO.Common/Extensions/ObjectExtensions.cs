@@ -9,5 +9,13 @@ namespace CALVILIO.Common.Extensions
         {
             return candidates != null && candidates.Contains(value);
         }
+
+        /// <summary>The value seen as a T; a value of another type is a contract failure.</summary>
+        public static T As<T>(this object value) where T : class
+        {
+            var result = value as T;
+            DBC.Check.Require(value == null || result != null, string.Format("{0} is not a {1}", value == null ? "" : value.GetType().Name, typeof(T).Name));
+            return result;
+        }
     }
 }

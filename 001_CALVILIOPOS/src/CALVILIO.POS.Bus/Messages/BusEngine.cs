@@ -42,5 +42,14 @@ namespace CALVILIO.POS.Bus.BusEngine
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CancelSalesOrderRequest : AbstractMessage
     {
+        public int OrderId { get; set; }
+        public int PosId { get; set; }
+        public string Reason { get; set; }
+        public int UserId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CancelSalesOrderResponse : AbstractMessage
+    {
     }
 }

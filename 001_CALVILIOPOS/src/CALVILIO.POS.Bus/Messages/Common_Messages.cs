@@ -42,6 +42,15 @@ namespace CALVILIO.POS.Bus.Common.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CancelDeliveryNotesRequest : AbstractMessage
     {
+        public int[] DeliveryNoteIds { get; set; }
+        public bool IsTrainingMode { get; set; }
+        public int PosId { get; set; }
+        public int UserId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CancelDeliveryNotesResponse : AbstractMessage
+    {
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

@@ -112,7 +112,7 @@ namespace CALVILIO.POS.Bus.Mailing.Messages
     public class SendEmailingTestRequest : AbstractMessage
     {
         public EmailingForEditionDTO Emailing { get; set; }
-        public DateTime To { get; set; }
+        public string To { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

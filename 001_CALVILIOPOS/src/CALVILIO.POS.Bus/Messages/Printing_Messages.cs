@@ -48,7 +48,7 @@ namespace CALVILIO.POS.Bus.Printing.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ChangePrintModeResponse : AbstractMessage
     {
-        public string WhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint WhenPrint { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -357,6 +357,11 @@ namespace CALVILIO.POS.Bus.Printing.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SendInvoiceEmailResponse : AbstractMessage
     {
-        public string Result { get; set; }
+        public SendInvoiceEmailResponse()
+        {
+            Result = new SendInvoiceEmailResultDTO();
+        }
+
+        public SendInvoiceEmailResultDTO Result { get; set; }
     }
 }

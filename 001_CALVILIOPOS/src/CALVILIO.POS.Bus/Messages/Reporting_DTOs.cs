@@ -39,9 +39,26 @@ using CALVILIO.POS.Bus.Warehouse.Messages;
 
 namespace CALVILIO.POS.Bus.Reporting.DTOs
 {
+    // The drawer counted at the client: units per coin and per note value, the change left in the drawer and the total.
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CashControlStatusDTO
+    {
+        public Dictionary<decimal, int> CoinsValues { get; set; }
+        public Dictionary<decimal, int> NotesValues { get; set; }
+        public decimal RemainingChange { get; set; }
+        public decimal TotalValues { get; set; }
+    }
+
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CashTransactionDTO
     {
+        public DateTime Date { get; set; }
+        public DateTime BusinessDay { get; set; }
+        public string PosName { get; set; }
+        public string UserName { get; set; }
+        public string Provider { get; set; }
+        public string Description { get; set; }
+        public decimal Amount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -58,6 +75,12 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CustomerPurchasesDTO
     {
+        public int CustomerId { get; set; }
+        public string Cif { get; set; }
+        public string CustomerName { get; set; }
+        public int NumberOfTickets { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -75,13 +98,13 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     public class DailyFiscalSummaryDTO
     {
         public DateTime BusinessDay { get; set; }
-        public int GrossAmount { get; set; }
-        public int NetAmount { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
         public int Number { get; set; }
-        public SerieDTO Serie { get; set; }
-        public int SurchargeAmount { get; set; }
+        public string Serie { get; set; }
+        public decimal SurchargeAmount { get; set; }
         public decimal SurchargeRate { get; set; }
-        public int TaxAmount { get; set; }
+        public decimal TaxAmount { get; set; }
         public decimal VatRate { get; set; }
     }
 
@@ -115,6 +138,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class DiscountsByUserAndProductDTO
     {
+        public string UserName { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal DiscountAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -131,6 +159,10 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class DiscountsByUserAndTypeDTO
     {
+        public string UserName { get; set; }
+        public string DiscountName { get; set; }
+        public int NumberOfDiscounts { get; set; }
+        public decimal DiscountAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -154,8 +186,12 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GlobalSalesDTO
     {
-        public int GrossAmount { get; set; }
-        public int NetAmount { get; set; }
+        public DateTime BusinessDay { get; set; }
+        public string PosName { get; set; }
+        public string Serie { get; set; }
+        public int Number { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -168,14 +204,19 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
         public int NumberOfTickets { get; set; }
         public GlobalSalesDTO[] Sales { get; set; }
         public DateTime To { get; set; }
-        public int TotalGrossAmount { get; set; }
-        public int TotalNetAmount { get; set; }
+        public decimal TotalGrossAmount { get; set; }
+        public decimal TotalNetAmount { get; set; }
         public VatSaleDTO[] VatSales { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class InvitationsByBusinessDayDTO
     {
+        public DateTime BusinessDay { get; set; }
+        public string UserName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal Amount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -192,6 +233,15 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class InvoiceByCustomerDTO
     {
+        public int CustomerId { get; set; }
+        public string Cif { get; set; }
+        public string CustomerName { get; set; }
+        public DateTime BusinessDay { get; set; }
+        public string Serie { get; set; }
+        public int Number { get; set; }
+        public decimal TaxAmount { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -225,6 +275,12 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class LotInReportDTO
     {
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public string LotNumber { get; set; }
+        public DateTime? PackingDate { get; set; }
+        public DateTime? ExpirationDate { get; set; }
+        public decimal Quantity { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -241,6 +297,10 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class MajorGroupSalesDTO
     {
+        public string MajorGroupName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -257,6 +317,9 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PaymentMethodSalesDTO
     {
+        public string PaymentMethodName { get; set; }
+        public int NumberOfPayments { get; set; }
+        public decimal Amount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -273,6 +336,10 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PriceListSalesDTO
     {
+        public string PriceListName { get; set; }
+        public int NumberOfTickets { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -289,10 +356,14 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductPurchasesAndSalesDTO
     {
-        public decimal PurchasedGrossAmount { get; set; }
-        public decimal PurchasedNetAmount { get; set; }
-        public decimal SoldGrossAmount { get; set; }
-        public decimal SoldNetAmount { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public decimal? PurchasedQuantity { get; set; }
+        public decimal? PurchasedGrossAmount { get; set; }
+        public decimal? PurchasedNetAmount { get; set; }
+        public decimal? SoldQuantity { get; set; }
+        public decimal? SoldGrossAmount { get; set; }
+        public decimal? SoldNetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -302,19 +373,24 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
         public string Cif { get; set; }
         public string FiscalName { get; set; }
         public DateTime From { get; set; }
-        public int GrossAmountBalance { get; set; }
-        public int NetAmountBalance { get; set; }
+        public decimal GrossAmountBalance { get; set; }
+        public decimal NetAmountBalance { get; set; }
         public ProductPurchasesAndSalesDTO[] PurchasesAndSales { get; set; }
         public DateTime To { get; set; }
-        public int TotalGrossPurchases { get; set; }
-        public int TotalGrossSales { get; set; }
-        public int TotalNetPurchases { get; set; }
-        public int TotalNetSales { get; set; }
+        public decimal TotalGrossPurchases { get; set; }
+        public decimal TotalGrossSales { get; set; }
+        public decimal TotalNetPurchases { get; set; }
+        public decimal TotalNetSales { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductSalesByCategoryDTO
     {
+        public string CategoryName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -331,6 +407,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductSalesByCustomerDTO
     {
+        public string CustomerName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -347,6 +428,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductSalesByOfferDTO
     {
+        public string OfferName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -363,6 +449,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductSalesByTimeFrameDTO
     {
+        public string TimeFrameName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -379,6 +470,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductSalesByUserDTO
     {
+        public string UserName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -395,6 +491,12 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductSalesDTO
     {
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public string FamilyName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -411,6 +513,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductStocksDTO
     {
+        public string WarehouseName { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public decimal InitialStock { get; set; }
+        public decimal FinalStock { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -427,6 +534,14 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ScaleSaleItemDTO
     {
+        public DateTime CreationDate { get; set; }
+        public string Scale { get; set; }
+        public string Ticket { get; set; }
+        public string UserName { get; set; }
+        public string PLU { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal UnitPrice { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -436,6 +551,10 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
         public int IncomingDeliveryNoteCount { get; set; }
         public decimal NetPurchases { get; set; }
         public int SupplierId { get; set; }
+        public string SupplierName { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal GrossAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -447,14 +566,18 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
         public DateTime From { get; set; }
         public SupplierPurchasesDTO[] Purchases { get; set; }
         public DateTime To { get; set; }
-        public int TotalGrossPurchases { get; set; }
+        public decimal TotalGrossPurchases { get; set; }
         public int TotalIncomingDeliveryNoteCount { get; set; }
-        public int TotalNetPurchases { get; set; }
+        public decimal TotalNetPurchases { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class TicketsByTimeFrameDTO
     {
+        public string TimeFrameName { get; set; }
+        public int NumberOfTickets { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -490,6 +613,10 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class UserLoginDTO
     {
+        public DateTime Date { get; set; }
+        public string UserName { get; set; }
+        public string PosName { get; set; }
+        public string MachineName { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -506,6 +633,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class UserSalesByTimeFrameDTO
     {
+        public string TimeFrameName { get; set; }
+        public string UserName { get; set; }
+        public int NumberOfTickets { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -522,6 +654,10 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class UserSalesDTO
     {
+        public string UserName { get; set; }
+        public int NumberOfTickets { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -538,5 +674,11 @@ namespace CALVILIO.POS.Bus.Reporting.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class VatSaleDTO
     {
+        public decimal VatRate { get; set; }
+        public decimal SurchargeRate { get; set; }
+        public decimal GrossAmount { get; set; }
+        public decimal TaxAmount { get; set; }
+        public decimal SurchargeAmount { get; set; }
+        public decimal NetAmount { get; set; }
     }
 }

@@ -234,7 +234,7 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetPartialBalanceReportPreviewResponse : AbstractMessage
     {
-        public PrintPreviewDTO Preview { get; set; }
+        public string Preview { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -442,7 +442,7 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetTotalBalanceReportPreviewResponse : AbstractMessage
     {
-        public PrintPreviewDTO Preview { get; set; }
+        public string Preview { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -467,7 +467,7 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetTrainingSessionsResponse : AbstractMessage
     {
-        public SessionDTO[] Sessions { get; set; }
+        public TrainingSessionDTO[] Sessions { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -530,7 +530,7 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     public class PrintCashControlStatusRequest : AbstractMessage
     {
         public int PosId { get; set; }
-        public string Status { get; set; }
+        public CashControlStatusDTO Status { get; set; }
         public int UserId { get; set; }
     }
 
@@ -558,7 +558,7 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PrintDeliveryNotesReportRequest : AbstractMessage
     {
-        public DeliveryNoteDTO[] DeliveryNotes { get; set; }
+        public DeliveryNoteInListDTO[] DeliveryNotes { get; set; }
         public int PosId { get; set; }
         public DeliveryNotesSummaryDTO Summary { get; set; }
     }
@@ -571,7 +571,7 @@ namespace CALVILIO.POS.Bus.Reporting.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PrintInvoicesReportRequest : AbstractMessage
     {
-        public InvoiceDTO[] Invoices { get; set; }
+        public InvoiceInListDTO[] Invoices { get; set; }
         public int PosId { get; set; }
         public InvoicesSummaryDTO Summary { get; set; }
     }

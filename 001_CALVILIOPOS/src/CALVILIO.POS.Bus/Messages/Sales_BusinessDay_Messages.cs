@@ -83,7 +83,7 @@ namespace CALVILIO.POS.Bus.Sales.BusinessDay.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetCurrentBusinessDayResponse : AbstractMessage
     {
-        public DateTime BusinessDay { get; set; }
+        public DateTime? BusinessDay { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -110,8 +110,8 @@ namespace CALVILIO.POS.Bus.Sales.BusinessDay.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class OpenBusinessDayResponse : AbstractMessage
     {
-        public string DeliveryNoteWhenPrint { get; set; }
-        public string InvoiceWhenPrint { get; set; }
-        public string TicketWhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint DeliveryNoteWhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint InvoiceWhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint TicketWhenPrint { get; set; }
     }
 }

@@ -42,11 +42,11 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class OfferScheduleDTO
     {
-        public TimeSpan? EndTime { get; set; }
+        public DateTime EndTime { get; set; }
         public bool Friday { get; set; }
         public bool Monday { get; set; }
         public bool Saturday { get; set; }
-        public TimeSpan? StartTime { get; set; }
+        public DateTime StartTime { get; set; }
         public bool Sunday { get; set; }
         public bool Thursday { get; set; }
         public bool Tuesday { get; set; }
@@ -57,7 +57,7 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.DTOs
     public class ParseBarcodeResultDTO
     {
         public ProductForSaleDTO Product { get; set; }
-        public decimal Quantity { get; set; }
+        public decimal? Quantity { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -129,7 +129,7 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.DTOs
         public int Id { get; set; }
         public string Name { get; set; }
         public decimal Price { get; set; }
-        public bool PrintMode { get; set; }
+        public CALVILIO.POS.Common.Restaurant.ProductPrintMode PrintMode { get; set; }
         public decimal SurchargeRate { get; set; }
         public int VatId { get; set; }
         public decimal VatRate { get; set; }

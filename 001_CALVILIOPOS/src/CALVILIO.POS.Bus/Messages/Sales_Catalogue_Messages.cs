@@ -87,7 +87,7 @@ namespace CALVILIO.POS.Bus.Sales.Catalogue.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetSaleableProductsByTextResponse : AbstractMessage
     {
-        public ProductInListDTO[] Products { get; set; }
+        public CALVILIO.POS.Bus.Sales.Catalogue.DTOs.ProductForSaleDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

@@ -114,7 +114,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.DTOs
         public int Id { get; set; }
         public bool IsClosed { get; set; }
         public string Name { get; set; }
-        public bool OpenDate { get; set; }
+        public System.DateTime? OpenDate { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -137,6 +137,8 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ProductMarginForEditionDTO
     {
+        public int Id { get; set; }
+        public decimal? NewPrice { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

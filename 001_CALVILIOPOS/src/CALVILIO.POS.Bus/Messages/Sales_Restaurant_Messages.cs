@@ -203,7 +203,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.Messages
     {
         public CALVILIO.POS.Common.Documents.InvoiceProfile InvoiceProfile { get; set; }
         public int Number { get; set; }
-        public SerieDTO Serie { get; set; }
+        public string Serie { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -229,14 +229,14 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetNamedDiscountsByUserRequest : AbstractMessage
     {
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Restaurant.NamedDiscountType Type { get; set; }
         public int UserId { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetNamedDiscountsByUserResponse : AbstractMessage
     {
-        public string[] Discounts { get; set; }
+        public NamedDiscountDTO[] Discounts { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -270,7 +270,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetOpenedTicketsResponse : AbstractMessage
     {
-        public TicketDTO[] Tickets { get; set; }
+        public CALVILIO.POS.Bus.Sales.Restaurant.DTOs.TicketSummaryDTO[] Tickets { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -307,7 +307,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetPendingSalesOrderByIdResponse : AbstractMessage
     {
-        public int Order { get; set; }
+        public CALVILIO.POS.Bus.Sales.Restaurant.DTOs.PendingSalesOrderDTO Order { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -367,7 +367,7 @@ namespace CALVILIO.POS.Bus.Sales.Restaurant.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetSeriesResponse : AbstractMessage
     {
-        public string[] Series { get; set; }
+        public CALVILIO.POS.Bus.Sales.Restaurant.DTOs.SerieDTO[] Series { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

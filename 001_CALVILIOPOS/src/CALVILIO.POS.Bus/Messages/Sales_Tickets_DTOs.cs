@@ -63,12 +63,22 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CloseSalesOrderParamsDTO
     {
+        public int OrderId { get; set; }
+        public int PosId { get; set; }
+        public int UserId { get; set; }
+        public string InvoiceType { get; set; }
+        public bool IsTrainingMode { get; set; }
+        public PaymentDTO[] Payments { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CreateInvoiceParamsDTO
     {
         public PaymentDTO[] Payments { get; set; }
+        public int PosId { get; set; }
+        public int UserId { get; set; }
+        public string InvoiceType { get; set; }
+        public bool IsTrainingMode { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -100,18 +110,20 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.DTOs
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
-    public class PaymentDTO
+    public class PaymentDTO : CALVILIO.POS.Common.Ordering.IPayment
     {
         public bool AllowExtraInformation { get; set; }
         public bool AllowOverPaid { get; set; }
         public decimal Amount { get; set; }
-        public decimal GiveChange { get; set; }
+        public bool GiveChange { get; set; }
         public bool IsCash { get; set; }
         public bool IsRefundVoucher { get; set; }
         public bool IsValidForRefund { get; set; }
         public int MethodId { get; set; }
         public string MethodName { get; set; }
         public string ExtraInformation { get; set; }
+        public decimal PaidAmount { get; set; }
+        public decimal ChangeAmount { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

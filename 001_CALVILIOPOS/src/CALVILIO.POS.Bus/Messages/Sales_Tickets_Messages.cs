@@ -51,8 +51,19 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CreateDeliveryNoteRequest : AbstractMessage
     {
+        public bool IsTrainingMode { get; set; }
+        public string Notes { get; set; }
         public PaymentDTO[] Payments { get; set; }
+        public int PosId { get; set; }
         public decimal PrepayAmount { get; set; }
+        public int TicketId { get; set; }
+        public int UserId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class CreateDeliveryNoteResponse : AbstractMessage
+    {
+        public SaleDTO Sale { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -79,12 +90,12 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class AddTicketLineRequest : AbstractMessage
     {
-        public int LotId { get; set; }
+        public int? LotId { get; set; }
         public int PosId { get; set; }
         public int PriceListId { get; set; }
-        public ProductForEditionDTO Product { get; set; }
+        public CALVILIO.POS.Bus.Sales.Catalogue.DTOs.SoldProductDTO Product { get; set; }
         public decimal Quantity { get; set; }
-        public SerialNumberDTO[] SerialNumbers { get; set; }
+        public string[] SerialNumbers { get; set; }
         public int TicketId { get; set; }
         public int UserId { get; set; }
     }
@@ -166,7 +177,7 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     public class ConvertToStandardInvoiceRequest : AbstractMessage
     {
         public int BasicInvoiceId { get; set; }
-        public CustomerForEditionDTO Customer { get; set; }
+        public BuyerCustomerDTO Customer { get; set; }
         public int PosId { get; set; }
         public int UserId { get; set; }
     }
@@ -207,7 +218,7 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     public class CreateSalesOrderRequest : AbstractMessage
     {
         public DateTime Date { get; set; }
-        public string Delivery { get; set; }
+        public AddressDTO Delivery { get; set; }
         public DateTime DeliveryDate { get; set; }
         public string InvoiceType { get; set; }
         public bool IsTrainingMode { get; set; }
@@ -369,17 +380,37 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ReopenDeliveryNoteRequest : AbstractMessage
     {
+        public int DeliveryNoteId { get; set; }
+        public bool IsTrainingMode { get; set; }
+        public int PosId { get; set; }
+        public int UserId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ReopenDeliveryNoteResponse : AbstractMessage
+    {
+        public TicketDTO Ticket { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ReopenInvoiceRequest : AbstractMessage
     {
+        public int InvoiceId { get; set; }
+        public bool IsTrainingMode { get; set; }
+        public int PosId { get; set; }
+        public int UserId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ReopenInvoiceResponse : AbstractMessage
+    {
+        public TicketDTO Ticket { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SetBuyerCustomerRequest : AbstractMessage
     {
-        public CustomerForEditionDTO Customer { get; set; }
+        public BuyerCustomerDTO Customer { get; set; }
         public int PosId { get; set; }
         public int TicketId { get; set; }
     }
@@ -510,7 +541,7 @@ namespace CALVILIO.POS.Bus.Sales.Tickets.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SetTicketLineSerialNumbersRequest : AbstractMessage
     {
-        public SerialNumberDTO[] SerialNumbers { get; set; }
+        public string[] SerialNumbers { get; set; }
         public int TicketId { get; set; }
         public int TicketLineId { get; set; }
     }

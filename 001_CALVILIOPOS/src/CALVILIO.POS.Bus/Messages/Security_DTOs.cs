@@ -42,6 +42,11 @@ namespace CALVILIO.POS.Bus.Security.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class AuditMonitorOptionsDTO
     {
+        public DateTime? From { get; set; }
+        public DateTime? To { get; set; }
+        public AuditEventType[] Events { get; set; }
+        public int[] UserIds { get; set; }
+        public int[] PosIds { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -72,14 +77,21 @@ namespace CALVILIO.POS.Bus.Security.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ReopenSalesOrderRequest : AbstractMessage
     {
+        public int OrderId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class ReopenSalesOrderResponse : AbstractMessage
+    {
+        public TicketDTO Ticket { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SessionDTO
     {
-        public string AfterCloseTicketAction { get; set; }
+        public CALVILIO.POS.Common.Restaurant.FlowAction AfterCloseTicketAction { get; set; }
         public bool AllowCashTransactions { get; set; }
-        public string DeliveryNoteWhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint DeliveryNoteWhenPrint { get; set; }
         public bool EnableCctvModule { get; set; }
         public bool EnableEmailingModule { get; set; }
         public bool EnablePriceListSchedulerModule { get; set; }
@@ -89,16 +101,16 @@ namespace CALVILIO.POS.Bus.Security.DTOs
         public bool EnableTraceabilityModule { get; set; }
         public bool EnableZapperModule { get; set; }
         public CALVILIO.POS.Common.Documents.InvoiceProfile InvoiceProfile { get; set; }
-        public string InvoiceWhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint InvoiceWhenPrint { get; set; }
         public bool IsTrainingMode { get; set; }
         public string LanguageCode { get; set; }
         public bool MakeBalanceOnCloseDay { get; set; }
         public CALVILIO.POS.Common.Security.Permission[] Permissions { get; set; }
         public int PosId { get; set; }
         public string PosName { get; set; }
-        public string SearchMode { get; set; }
+        public CALVILIO.POS.Common.Restaurant.SearchMode SearchMode { get; set; }
         public bool ShowLastSaleInLoginView { get; set; }
-        public string TicketWhenPrint { get; set; }
+        public CALVILIO.POS.Common.Restaurant.WhenPrint TicketWhenPrint { get; set; }
         public int UserId { get; set; }
         public string UserName { get; set; }
         public string UserPassword { get; set; }

@@ -134,7 +134,7 @@ namespace CALVILIO.POS.Bus.Security.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetAvailableUsersResponse : AbstractMessage
     {
-        public UserInListDTO[] Users { get; set; }
+        public AvailableUserDTO[] Users { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -142,8 +142,8 @@ namespace CALVILIO.POS.Bus.Security.Messages
     {
         public string DefaultLanguageCode { get; set; }
         public int PosId { get; set; }
-        public bool UserName { get; set; }
-        public bool UserPassword { get; set; }
+        public string UserName { get; set; }
+        public string UserPassword { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

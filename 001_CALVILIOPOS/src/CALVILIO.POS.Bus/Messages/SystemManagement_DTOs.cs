@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using ProtoBuf;
 using CALVILIO.POS.Bus.BusEngine;
@@ -109,7 +110,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CostPriceDTO
     {
-        public CostPriceDTO CostPrice { get; set; }
+        public decimal CostPrice { get; set; }
         public int ProductId { get; set; }
     }
 
@@ -265,7 +266,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public decimal NetAmount { get; set; }
         public int Number { get; set; }
         public SerieDTO Serie { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Documents.DocumentType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -410,14 +411,14 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public PrintTemplateInListDTO DeliveryNoteTemplate { get; set; }
         public ActionDisplayProfileInListDTO[] ExistingActionDisplayProfiles { get; set; }
         public string[] ExistingFlowActions { get; set; }
-        public string[] ExistingGroups { get; set; }
+        public PosGroupInListDTO[] ExistingGroups { get; set; }
         public PriceListInListDTO[] ExistingPriceLists { get; set; }
         public PrintTemplateInListDTO[] ExistingPrintTemplates { get; set; }
         public string[] ExistingPrinters { get; set; }
         public ProductGroupDTO[] ExistingProductGroups { get; set; }
         public string[] ExistingSearchModes { get; set; }
         public WarehouseInListDTO[] ExistingWarehouses { get; set; }
-        public string ExistingWhenPrint { get; set; }
+        public string[] ExistingWhenPrint { get; set; }
         public PosGroupInListDTO Group { get; set; }
         public int Id { get; set; }
         public bool IsCashControlModuleGloballyEnabled { get; set; }
@@ -482,15 +483,15 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PriceListScheduleForEditionDTO
     {
-        public DateTime DateKind { get; set; }
-        public DateTime EndTime { get; set; }
+        public CALVILIO.POS.Common.Restaurant.PriceListScheduleDateKind DateKind { get; set; }
+        public TimeSpan? EndTime { get; set; }
         public bool Friday { get; set; }
         public DateTime FromDate { get; set; }
         public bool Monday { get; set; }
         public PosInListDTO Pos { get; set; }
         public PriceListInListDTO PriceList { get; set; }
         public bool Saturday { get; set; }
-        public DateTime StartTime { get; set; }
+        public TimeSpan? StartTime { get; set; }
         public bool Sunday { get; set; }
         public bool Thursday { get; set; }
         public DateTime ToDate { get; set; }
@@ -510,10 +511,10 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class PrintInvoiceOptionsDTO
     {
-        public string[] ExistingTemplates { get; set; }
+        public PrintTemplateInListDTO[] ExistingTemplates { get; set; }
         public string[] InstalledPrinters { get; set; }
         public string Printer { get; set; }
-        public string Template { get; set; }
+        public PrintTemplateInListDTO Template { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -674,7 +675,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public string RdlHeaderXmlContent { get; set; }
         public bool ShowFreeLines { get; set; }
         public bool ShowReference { get; set; }
-        public int ShowTicketId { get; set; }
+        public bool ShowTicketId { get; set; }
         public bool ShowTime { get; set; }
     }
 
@@ -791,19 +792,23 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
-    public class SortableProductDTO
+    public class SortableProductDTO : CALVILIO.POS.Bus.Common.ISortableDTO
     {
         public int Id { get; set; }
         public string Name { get; set; }
         public string TypeName { get; set; }
+        int CALVILIO.POS.Bus.Common.ISortableDTO.EntityId { get { return Id; } }
+        string CALVILIO.POS.Bus.Common.ISortableDTO.EntityTypeName { get { return TypeName; } }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
-    public class SortableProductGroupDTO
+    public class SortableProductGroupDTO : CALVILIO.POS.Bus.Common.ISortableDTO
     {
         public int Id { get; set; }
         public string Name { get; set; }
         public string TypeName { get; set; }
+        int CALVILIO.POS.Bus.Common.ISortableDTO.EntityId { get { return Id; } }
+        string CALVILIO.POS.Bus.Common.ISortableDTO.EntityTypeName { get { return TypeName; } }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -896,7 +901,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
     public class TemplateConfigurationInListDTO
     {
         public string Description { get; set; }
-        public int Id { get; set; }
+        public Guid Id { get; set; }
         public int NumberOfColumns { get; set; }
     }
 
@@ -918,18 +923,18 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public DateTime BusinessDay { get; set; }
         public DateTime CloseDate { get; set; }
         public int Id { get; set; }
-        public bool OpenDate { get; set; }
+        public DateTime OpenDate { get; set; }
         public string PosName { get; set; }
         public PrintPreviewDTO Preview { get; set; }
-        public string[] TotalDocuments { get; set; }
-        public string[] TotalPayments { get; set; }
+        public int TotalDocuments { get; set; }
+        public decimal TotalPayments { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class TrainingSettingsDTO
     {
         public UserInListDTO[] ExistingUsers { get; set; }
-        public string[] TrainingUsers { get; set; }
+        public UserInListDTO[] TrainingUsers { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -991,6 +996,13 @@ namespace CALVILIO.POS.Bus.SystemManagement.DTOs
         public VatDTO Vat7 { get; set; }
         public VatDTO Vat8 { get; set; }
         public VatDTO Vat9 { get; set; }
+
+        /// <summary>The ten VAT rows in order, Vat1 first; rows not sent are left out.</summary>
+        [ProtoIgnore]
+        public VatDTO[] Collection
+        {
+            get { return new[] { Vat1, Vat2, Vat3, Vat4, Vat5, Vat6, Vat7, Vat8, Vat9, Vat10 }.Where(x => x != null).ToArray(); }
+        }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

@@ -776,7 +776,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
-    public class DuplicateSupplierResponse
+    public class DuplicateSupplierResponse : AbstractMessage
     {
         public SupplierForEditionDTO Data { get; set; }
     }
@@ -1136,7 +1136,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GenerateInvoicePdfsResponse : AbstractMessage
     {
-        public string[] Files { get; set; }
+        public FileContentDTO[] Files { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1323,7 +1323,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetAllSeriesResponse : AbstractMessage
     {
-        public string All { get; set; }
+        public SerieInListDTO[] All { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1448,7 +1448,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetFamilyProductsDisplayOrderResponse : AbstractMessage
     {
-        public ProductInListDTO[] Products { get; set; }
+        public SortableProductDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1468,7 +1468,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetPendingSalesOrdersByProductRequest : AbstractMessage
     {
-        public ProductInListDTO[] Products { get; set; }
+        public OrderedProductDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1509,7 +1509,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetProductKeysCategoryResponse : AbstractMessage
     {
-        public ProductInListDTO[] Products { get; set; }
+        public ProductForKeyDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1740,7 +1740,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SavePriceListScheduleTableRequest : AbstractMessage
     {
-        public string[] Schedules { get; set; }
+        public PriceListScheduleForEditionDTO[] Schedules { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1845,7 +1845,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SaveVatRequest : AbstractMessage
     {
-        public VatDTO Data { get; set; }
+        public VatCollectionDTO Data { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1879,7 +1879,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     public class SetCategoryProductsDisplayOrderRequest : AbstractMessage
     {
         public int CategoryId { get; set; }
-        public ProductInListDTO[] Products { get; set; }
+        public SortableProductDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1896,7 +1896,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     public class SetFamilyProductsDisplayOrderRequest : AbstractMessage
     {
         public int FamilyId { get; set; }
-        public ProductInListDTO[] Products { get; set; }
+        public SortableProductDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -1907,7 +1907,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SetProductGroupsDisplayOrderRequest : AbstractMessage
     {
-        public string[] Groups { get; set; }
+        public SortableProductGroupDTO[] Groups { get; set; }
         public int PosGroupId { get; set; }
     }
 
@@ -1919,7 +1919,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SetProductMarginsRequest : AbstractMessage
     {
-        public string[] Margins { get; set; }
+        public ProductMarginForEditionDTO[] Margins { get; set; }
         public int PriceListId { get; set; }
     }
 
@@ -1931,7 +1931,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SetProductPricesRequest : AbstractMessage
     {
-        public ProductPriceDTO[] ProductPrices { get; set; }
+        public ProductPriceForEditionDTO[] ProductPrices { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -2252,7 +2252,7 @@ namespace CALVILIO.POS.Bus.SystemManagement.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ValidateVatRequest : AbstractMessage
     {
-        public VatDTO Data { get; set; }
+        public VatCollectionDTO Data { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

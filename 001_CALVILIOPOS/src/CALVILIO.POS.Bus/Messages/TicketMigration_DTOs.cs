@@ -52,6 +52,13 @@ namespace CALVILIO.POS.Bus.TicketMigration.DTOs
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public class TicketReplacementDTO
+    {
+        public int InvoiceId { get; set; }
+        public int SubstituteId { get; set; }
+    }
+
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class MigrationProposalDTO
     {
     }

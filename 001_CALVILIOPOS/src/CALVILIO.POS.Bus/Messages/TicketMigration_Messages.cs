@@ -76,7 +76,7 @@ namespace CALVILIO.POS.Bus.TicketMigration.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ReplaceTicketsRequest : AbstractMessage
     {
-        public string[] Replacements { get; set; }
+        public TicketReplacementDTO[] Replacements { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

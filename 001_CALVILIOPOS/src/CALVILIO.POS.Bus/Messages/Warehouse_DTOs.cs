@@ -42,6 +42,10 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CalculatedCostPriceDTO
     {
+        public decimal NewCostPrice { get; set; }
+        public decimal OldCostPrice { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -84,7 +88,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
         public LotInDocumentDTO Lot { get; set; }
         public decimal PricePerPurchaseUnit { get; set; }
         public PurchasedProductDTO Product { get; set; }
-        public int PurchaseOrderLineId { get; set; }
+        public int? PurchaseOrderLineId { get; set; }
         public string PurchaseOrderReference { get; set; }
         public decimal QuantityInPurchaseUnit { get; set; }
         public string[] SerialNumbers { get; set; }
@@ -108,7 +112,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
         public DateTime Date { get; set; }
         public int Id { get; set; }
         public string Reason { get; set; }
-        public WarehouseForEditionDTO Warehouse { get; set; }
+        public string Warehouse { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -194,7 +198,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     public class PurchaseOrderForDeliveryDTO
     {
         public decimal CashDiscount { get; set; }
-        public DateTime DeliveryDate { get; set; }
+        public DateTime? DeliveryDate { get; set; }
         public decimal DiscountPercentage { get; set; }
         public string DocumentNumber { get; set; }
         public decimal GrossAmount { get; set; }
@@ -209,7 +213,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     {
         public decimal CashDiscount { get; set; }
         public CompanyDTO Company { get; set; }
-        public DateTime DeliveryDate { get; set; }
+        public DateTime? DeliveryDate { get; set; }
         public decimal DiscountPercentage { get; set; }
         public string DocumentNumber { get; set; }
         public ProductForPurchaseDTO[] ExistingProducts { get; set; }
@@ -280,6 +284,11 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class SerialNumberStockDTO
     {
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public decimal Quantity { get; set; }
+        public string SerialNumber { get; set; }
+        public int WarehouseId { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -305,7 +314,7 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
         public int Id { get; set; }
         public string Reason { get; set; }
         public string ToWarehouse { get; set; }
-        public string Type { get; set; }
+        public CALVILIO.POS.Common.Warehouse.StockChangeType Type { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -329,6 +338,6 @@ namespace CALVILIO.POS.Bus.Warehouse.DTOs
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class UpdateCostPricesRequest : AbstractMessage
     {
-        public CostPriceDTO[] CostPrices { get; set; }
+        public CalculatedCostPriceDTO[] CostPrices { get; set; }
     }
 }

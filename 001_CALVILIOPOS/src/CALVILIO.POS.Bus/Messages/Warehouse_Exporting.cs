@@ -42,7 +42,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Exporting
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetProductsToExportForInventoryRequest : AbstractMessage
     {
-        public string Format { get; set; }
+        public CALVILIO.POS.Common.Warehouse.ProductExportFormat Format { get; set; }
         public int WarehouseId { get; set; }
     }
 }

@@ -86,7 +86,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class CreateRestockProposalRequest : AbstractMessage
     {
-        public int Order { get; set; }
+        public PurchaseOrderForEditionDTO Order { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -272,7 +272,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class FindLotsByExactNumberRequest : AbstractMessage
     {
-        public int Number { get; set; }
+        public string Number { get; set; }
         public int ProductId { get; set; }
     }
 
@@ -427,32 +427,32 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetProductsToExportForInventoryResponse : AbstractMessage
     {
-        public ProductInListDTO[] Products { get; set; }
+        public ProductToExportDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetProductsToExportForPurchaseRequest : AbstractMessage
     {
-        public string Format { get; set; }
+        public CALVILIO.POS.Common.Warehouse.ProductExportFormat Format { get; set; }
         public int WarehouseId { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetProductsToExportForPurchaseResponse : AbstractMessage
     {
-        public ProductInListDTO[] Products { get; set; }
+        public ProductToExportDTO[] Products { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetRecipeCostPriceRequest : AbstractMessage
     {
-        public string[] Items { get; set; }
+        public RecipeItemDTO[] Items { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetRecipeCostPriceResponse : AbstractMessage
     {
-        public CostPriceDTO CostPrice { get; set; }
+        public decimal CostPrice { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -497,20 +497,20 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetUndeliveredPurchaseOrdersByIncomingDeliveryNoteRequest : AbstractMessage
     {
-        public string Note { get; set; }
+        public IncomingDeliveryNoteForEditionDTO Note { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class GetUndeliveredPurchaseOrdersByIncomingDeliveryNoteResponse : AbstractMessage
     {
-        public string[] Orders { get; set; }
+        public PurchaseOrderForDeliveryDTO[] Orders { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ImportCompleteInventoryRequest : AbstractMessage
     {
         public DateTime Date { get; set; }
-        public string[] InventoryCsvLines { get; set; }
+        public InventoryLineInFileDTO[] InventoryCsvLines { get; set; }
         public int WarehouseId { get; set; }
     }
 
@@ -536,7 +536,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     public class ImportPartialInventoryFromRequest : AbstractMessage
     {
         public DateTime Date { get; set; }
-        public string[] InventoryCsvLines { get; set; }
+        public InventoryLineInFileDTO[] InventoryCsvLines { get; set; }
         public int WarehouseId { get; set; }
     }
 
@@ -561,7 +561,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
     public class ImportStockChangeRequest : AbstractMessage
     {
-        public StockChangeLineForEditionDTO[] StockChangeLines { get; set; }
+        public StockChangeLineInFileDTO[] StockChangeLines { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
@@ -642,7 +642,7 @@ namespace CALVILIO.POS.Bus.Warehouse.Messages
     public class SearchSerialNumberMovementsRequest : AbstractMessage
     {
         public int ProductId { get; set; }
-        public SerialNumberDTO SerialNumber { get; set; }
+        public string SerialNumber { get; set; }
     }
 
     [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]

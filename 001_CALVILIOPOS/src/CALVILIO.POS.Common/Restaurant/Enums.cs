@@ -57,4 +57,16 @@ namespace CALVILIO.POS.Common.Restaurant
         Never = 0,
         WhenNextOrder = 1
     }
+
+    public enum SearchMode
+    {
+        ByName = 0,
+        ByBarcode = 1
+    }
+
+    public enum FlowAction
+    {
+        ReturnToLogin = 0,
+        StayInSale = 1
+    }
 }

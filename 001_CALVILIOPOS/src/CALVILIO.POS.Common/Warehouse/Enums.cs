@@ -11,7 +11,9 @@ namespace CALVILIO.POS.Common.Warehouse
     public enum MovementSourceType
     {
         Sale = 0,
-        SerialNumberFix = 1
+        SerialNumberFix = 1,
+        IncomingDeliveryNote = 2,
+        StockChange = 3
     }
 
     public enum ProductExportFormat

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CALVILIO.POS.Common.Ordering;
 using CALVILIO.POS.Domain.Accounting;
 using CALVILIO.POS.Domain.Catalogue;
 using CALVILIO.POS.Domain.Display;
@@ -27,9 +28,9 @@ namespace CALVILIO.POS.Persistence.Repositories
 
     public class NHFamilyRepository : NHLogicalDeletionRepository<Family>, IFamilyRepository
     {
-        public IList<Family> FindChildren(Family parent)
+        public IList<Family> FindChildren(int parentId)
         {
-            return FindActive(x => x.ParentFamily == parent);
+            return FindActive(x => x.ParentFamily.Id == parentId);
         }
 
         public IList<Family> FindParents()
@@ -68,9 +69,17 @@ namespace CALVILIO.POS.Persistence.Repositories
             return FindActive(x => x.PriceLookUpCode == code).FirstOrDefault();
         }
 
-        public Product FindByPriceLookUpCode(string code, int excludedProductId)
+        /// <summary>The product with the PLU, priced with the price list (no price when the list lacks it).</summary>
+        public PricedProduct FindByPriceLookUpCode(string code, int priceListId)
         {
-            return FindActive(x => x.PriceLookUpCode == code && x.Id != excludedProductId).FirstOrDefault();
+            var product = FindByPriceLookUpCode(code);
+            if (product == null)
+                return null;
+            var priceList = Session.Get<PriceList>(priceListId);
+            decimal? price = priceList != null && priceList.HasProduct(product.Id) ? priceList.GetPrice(product.Id) : (decimal?)null;
+            return new PricedProduct(product.Id, product.Name, product.Family == null ? string.Empty : product.Family.Name,
+                product.MainBarcode, product.Style, product.Vat, price, priceListId, product.Saleable, product.IsSoldByWeight,
+                product.HasSerialNumberControl, product.IsSoldBySizeAndColor, product.HasLotControlOnSale, new ProductAttributes(), product.PrintMode);
         }
 
         public IList<Product> FindDirectSaleEnabled()
@@ -104,14 +113,11 @@ namespace CALVILIO.POS.Persistence.Repositories
 
     public class NHOfferRepository : NHLogicalDeletionRepository<Offer>, IOfferRepository
     {
-        // Offers in force on the date; those applied by activation only when the customer holds them.
-        public IList<Offer> FindApplicableOn(DateTime date, Customer customer)
+        // Offers in force on the date that are applied in the given mode.
+        public IList<Offer> FindApplicableOn(DateTime date, Common.Offers.OfferApplicationMode mode)
         {
             var day = date.Date;
-            var held = customer == null ? new Offer[0] : customer.Offers.ToArray();
-            return FindActive(x => x.FromDate <= day && x.ToDate >= day)
-                .Where(x => x.ApplicationMode != Common.Offers.OfferApplicationMode.Activation || held.Contains(x))
-                .ToList();
+            return FindActive(x => x.FromDate <= day && x.ToDate >= day && x.ApplicationMode == mode).ToList();
         }
     }
 

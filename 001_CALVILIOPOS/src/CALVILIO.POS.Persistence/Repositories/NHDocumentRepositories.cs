@@ -29,10 +29,10 @@ namespace CALVILIO.POS.Persistence.Repositories
 
     public class NHDeliveryNoteRepository : NHRepository<DeliveryNote>, IDeliveryNoteRepository
     {
-        public IList<DeliveryNote> FindByIds(IEnumerable<int> ids)
+        public DeliveryNote[] FindByIds(IEnumerable<int> ids)
         {
             var list = ids.Distinct().ToArray();
-            return Session.Query<DeliveryNote>().Where(x => list.Contains(x.Id)).ToList();
+            return Session.Query<DeliveryNote>().Where(x => list.Contains(x.Id)).OrderBy(x => x.Id).ToArray();
         }
 
         public DeliveryNote FindByTicketId(int ticketId)
@@ -40,9 +40,9 @@ namespace CALVILIO.POS.Persistence.Repositories
             return Session.Query<DeliveryNote>().FirstOrDefault(x => x.Ticket.Id == ticketId);
         }
 
-        public IList<DeliveryNote> FindByBusinessDay(DateTime businessDay)
+        public DeliveryNote[] FindByBusinessDay(DateTime businessDay)
         {
-            return Session.Query<DeliveryNote>().Where(x => x.BusinessDay == businessDay.Date).OrderBy(x => x.Id).ToList();
+            return Session.Query<DeliveryNote>().Where(x => x.BusinessDay == businessDay.Date).OrderBy(x => x.Id).ToArray();
         }
 
         public void DeleteBefore(DateTime date)
@@ -69,23 +69,20 @@ namespace CALVILIO.POS.Persistence.Repositories
             return Session.Query<Invoice>().Where(x => x.BusinessDay == businessDay.Date).OrderBy(x => x.Id).ToList();
         }
 
-        /// <summary>The invoice with the serial number, when its serie is (or is not) a training one as asked.</summary>
-        public Invoice FindBySerialNumber(string serieName, int number, bool isTraining)
+        /// <summary>The invoice with the serial number; the serie's name alone tells a training serie from a real one.</summary>
+        // Invoices keep no profile of their own (see FindByTicketId), so any profile finds it.
+        public Invoice FindBySerialNumber(string serieName, int number, CALVILIO.POS.Common.Documents.InvoiceProfile profile)
         {
-            var invoice = Session.Query<Invoice>().FirstOrDefault(x => x.SerialNumber.SerieName == serieName && x.SerialNumber.Number == number);
-            if (invoice == null)
-                return null;
-            var otherKind = Session.Query<Serie>().Any(x => x.Name == serieName && x.IsForTraining != isTraining)
-                            && !Session.Query<Serie>().Any(x => x.Name == serieName && x.IsForTraining == isTraining);
-            return otherKind ? null : invoice;
+            return Session.Query<Invoice>().FirstOrDefault(x => x.SerialNumber.SerieName == serieName && x.SerialNumber.Number == number);
         }
 
         /// <summary>The invoice (or the refund, as asked) that bills the ticket.</summary>
-        public Invoice FindByTicketId(int ticketId, bool isRefund)
+        // The last (non-refund) invoice made from the ticket; invoices keep no profile of their own, so any profile finds it.
+        public Invoice FindByTicketId(int ticketId, CALVILIO.POS.Common.Documents.InvoiceProfile profile)
         {
             return Session.CreateQuery("select i from Invoice i join i.items it where it.Ticket.Id = :ticket and it.IsRefund = :refund order by i.id desc")
                 .SetInt32("ticket", ticketId)
-                .SetBoolean("refund", isRefund)
+                .SetBoolean("refund", false)
                 .SetMaxResults(1)
                 .UniqueResult<Invoice>();
         }
@@ -102,6 +99,11 @@ namespace CALVILIO.POS.Persistence.Repositories
         public IList<Invoice> FindRefundsOf(Invoice invoice)
         {
             return Session.Query<Invoice>().Where(x => x.RelatedInvoice == invoice).ToList();
+        }
+
+        public IList<Invoice> FindRefundsOf(int invoiceId)
+        {
+            return Session.Query<Invoice>().Where(x => x.RelatedInvoice.Id == invoiceId).ToList();
         }
 
         public void DeleteBefore(DateTime date)
@@ -170,8 +172,9 @@ namespace CALVILIO.POS.Persistence.Repositories
         }
 
         /// <summary>Tickets still open (not frozen) with lines, of the user when an id is given (0 for all).</summary>
-        public IList<OpenTicket> FindOpened(int userId)
+        public IList<OpenTicket> FindOpened(CALVILIO.POS.Common.Maybe<User> user)
         {
+            var userId = user.HasValue ? user.GetValueOr((User)null).Id : 0;
             var query = Session.CreateQuery("select t from Ticket t where t.IsFrozen = false and exists elements(t.lines)"
                                             + (userId != 0 ? " and t.OpenerUser.id = :user" : "") + " order by t.CreationDate");
             if (userId != 0)
@@ -180,9 +183,9 @@ namespace CALVILIO.POS.Persistence.Repositories
         }
 
         /// <summary>The ticket billed by the invoice with the serial number.</summary>
-        public Ticket FindBySerialNumber(string serieName, int number, bool isTraining)
+        public Ticket FindBySerialNumber(string serieName, int number, CALVILIO.POS.Common.Documents.InvoiceProfile profile)
         {
-            var invoice = new NHInvoiceRepository().FindBySerialNumber(serieName, number, isTraining);
+            var invoice = new NHInvoiceRepository().FindBySerialNumber(serieName, number, profile);
             return invoice == null ? null : invoice.Items.Select(x => x.Ticket).FirstOrDefault();
         }
 

@@ -36,9 +36,9 @@ namespace CALVILIO.POS.Persistence.Repositories
 
     public class NHCustomerRepository : NHLogicalDeletionRepository<Customer>, ICustomerRepository
     {
-        public IList<Customer> FindAllForEmailing()
+        public Customer[] FindAllForEmailing()
         {
-            return FindActive(x => x.SendMailing && x.Email != null && x.Email != "");
+            return FindActive(x => x.SendMailing && x.Email != null && x.Email != "").ToArray();
         }
 
         public Customer FindByCardNumber(string cardNumber)
@@ -46,10 +46,10 @@ namespace CALVILIO.POS.Persistence.Repositories
             return FindActive(x => x.CardNumber == cardNumber).FirstOrDefault();
         }
 
-        public IList<Customer> FindByIds(IEnumerable<int> ids)
+        public Customer[] FindByIds(IEnumerable<int> ids)
         {
             var list = ids.Distinct().ToArray();
-            return Session.Query<Customer>().Where(x => list.Contains(x.Id)).ToList();
+            return Session.Query<Customer>().Where(x => list.Contains(x.Id)).ToArray();
         }
 
         public IList<Customer> FindByOffer(Offer offer)

@@ -18,13 +18,13 @@ namespace CALVILIO.POS.Persistence.Repositories
     public class NHWarehouseRepository : NHRepository<WarehouseEntity>, IWarehouseRepository
     {
         /// <summary>A warehouse can go while no point of sale, purchase or stock document refers to it.</summary>
-        public bool CanDelete(WarehouseEntity warehouse)
+        public bool CanDelete(int warehouseId)
         {
-            return !Session.Query<Pos>().Any(x => x.Warehouse == warehouse)
-                   && !Session.Query<PurchaseOrder>().Any(x => x.Warehouse == warehouse)
-                   && !Session.Query<IncomingDeliveryNote>().Any(x => x.Warehouse == warehouse)
-                   && !Session.Query<StockChange>().Any(x => x.FromWarehouse == warehouse || x.ToWarehouse == warehouse)
-                   && !Session.Query<Inventory>().Any(x => x.Warehouse == warehouse);
+            return !Session.Query<Pos>().Any(x => x.Warehouse.Id == warehouseId)
+                   && !Session.Query<PurchaseOrder>().Any(x => x.Warehouse.Id == warehouseId)
+                   && !Session.Query<IncomingDeliveryNote>().Any(x => x.Warehouse.Id == warehouseId)
+                   && !Session.Query<StockChange>().Any(x => x.FromWarehouse.Id == warehouseId || x.ToWarehouse.Id == warehouseId)
+                   && !Session.Query<Inventory>().Any(x => x.Warehouse.Id == warehouseId);
         }
     }
 

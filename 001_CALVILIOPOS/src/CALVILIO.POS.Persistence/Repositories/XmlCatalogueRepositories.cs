@@ -38,7 +38,7 @@ namespace CALVILIO.POS.Persistence.Repositories
         {
         }
 
-        public TemplateConfiguration FindById(int id)
+        public TemplateConfiguration FindById(global::System.Guid id)
         {
             return FindAll().FirstOrDefault(x => x.Id == id);
         }

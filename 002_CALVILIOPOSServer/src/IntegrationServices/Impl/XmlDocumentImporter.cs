@@ -46,6 +46,19 @@ namespace CALVILIO.POS.Server.IntegrationServices.Impl
 			this.ticketFactory = ticketFactory;
 		}
 
+		/// <summary>
+		/// Writes the pending changes and detaches the documents loaded so far, so the session does not grow over a long file.
+		/// </summary>
+		protected void EvictAllDocuments()
+		{
+			var session = UnitOfWork.CurrentSession;
+			session.Flush();
+			var documents = session.GetSessionImplementation().PersistenceContext.EntitiesByKey.Values
+				.Where(x => x is Ticket || x is DeliveryNote || x is SalesOrder || x is Invoice || x is Cancellation).ToList();
+			foreach (var document in documents)
+				session.Evict(document);
+		}
+
 		private Ticket CreateTicket(DateTime businessDay, User user, PriceList priceList)
 		{
 			return ticketFactory.CreateFor(businessDay, user, priceList);
@@ -57,7 +70,7 @@ namespace CALVILIO.POS.Server.IntegrationServices.Impl
         /// document types. The first check runs before the existence check, so a configured serie
         /// reports "in use" and never "not found".
         /// </summary>
-        protected void AssertSerieIsNotActivated(string serieName, GlobalData global, DocumentType[] expectedTypes)
+        protected void AssertSerieIsNotActivated(string serieName, GlobalData global, params DocumentType[] expectedTypes)
         {
             // Twelve configured series, covering invoices, delivery notes, sales orders and
             // refunds in both live and training mode. Imported numbers must not collide with any

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using CALVILIO.Common;
+using DBC = CALVILIO.Common.DBC;
 using CALVILIO.Common.Extensions;
 using CALVILIO.POS.Common;
 using CALVILIO.POS.Domain;

@@ -14,6 +14,7 @@ using System.Xml.Linq;
 using CALVILIO.POS.Server.Services;
 using NHibernate.Linq;
 using CALVILIO.Common;
+using DBC = CALVILIO.Common.DBC;
 
 namespace CALVILIO.POS.Server.IntegrationServices.Impl
 {

@@ -20,7 +20,7 @@ namespace CALVILIO.POS.Server.Mappers.Impl
     /// Holds the repositories, payment mapper, settings and cost calculator that the conversion to
     /// CreateInvoiceParams draws on.
     /// </summary>
-    public class CloseSalesOrderParamsDTOToCreateInvoiceParamsMapper : IMapper<CloseSalesOrderParamsDTO, CreateInvoiceParams>
+    public partial class CloseSalesOrderParamsDTOToCreateInvoiceParamsMapper : IMapper<CloseSalesOrderParamsDTO, CreateInvoiceParams>
     {
         private readonly IPosRepository posRepository;
         private readonly IUserRepository userRepository;

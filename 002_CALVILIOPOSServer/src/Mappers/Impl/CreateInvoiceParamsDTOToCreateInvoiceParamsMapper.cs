@@ -10,7 +10,7 @@ namespace CALVILIO.POS.Server.Mappers.Impl
     /// that the mapping can look up the POS, the user and earlier invoices, convert payments, and
     /// work out cost prices.
     /// </summary>
-    public class CreateInvoiceParamsDTOToCreateInvoiceParamsMapper
+    public partial class CreateInvoiceParamsDTOToCreateInvoiceParamsMapper
         : IMapper<CreateInvoiceParamsDTO, CreateInvoiceParams>
     {
         private readonly ISystemSettingsDAO settingsDAO;

@@ -10,7 +10,7 @@ namespace CALVILIO.POS.Server.Mappers.Impl
     /// Maps invoice creation parameters to refund parameters; the injected repositories, settings
     /// and calculator are kept for that mapping.
     /// </summary>
-    public class CreateInvoiceParamsDTOToCreateRefundParamsMapper : IMapper<CreateInvoiceParamsDTO, CreateRefundParams> {
+    public partial class CreateInvoiceParamsDTOToCreateRefundParamsMapper : IMapper<CreateInvoiceParamsDTO, CreateRefundParams> {
         private readonly ISystemSettingsDAO settingsDAO;
         private readonly IPosRepository posRepository;
         private readonly IUserRepository userRepository;

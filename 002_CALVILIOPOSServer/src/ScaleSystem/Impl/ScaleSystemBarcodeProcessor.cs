@@ -6,6 +6,7 @@ using CALVILIO.POS.Common.Localization;
 using CALVILIO.POS.Domain;
 using CALVILIO.POS.Domain.Catalogue;
 using CALVILIO.POS.Domain.Repositories;
+using CALVILIO.POS.Domain.Restaurant;
 using CALVILIO.POS.Domain.ScaleSystem;
 using CALVILIO.POS.Infrastructure.Licensing;
 using CALVILIO.POS.Server.Services;

@@ -467,6 +467,7 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString MSG_RESTARTING_SERVICE_TIMEOUT = new LocalizableString("MSG_RESTARTING_SERVICE_TIMEOUT");
         public static readonly LocalizableString MSG_RESTART_SERVICE = new LocalizableString("MSG_RESTART_SERVICE");
         public static readonly LocalizableString MSG_SALEABLE = new LocalizableString("MSG_SALEABLE");
+        public static readonly LocalizableString MSG_SALES_ORDER_REOPENED = new LocalizableString("MSG_SALES_ORDER_REOPENED");
         public static readonly LocalizableString MSG_SALES_ORDER_CANCELLED_BY_INTEGRATION_SERVICES = new LocalizableString("MSG_SALES_ORDER_CANCELLED_BY_INTEGRATION_SERVICES");
         public static readonly LocalizableString MSG_SALES_ORDER_INVALID_STATUS_TO_EXPORT = new LocalizableString("MSG_SALES_ORDER_INVALID_STATUS_TO_EXPORT");
         public static readonly LocalizableString MSG_SALES_ORDER_INVALID_STATUS_TO_IMPORT = new LocalizableString("MSG_SALES_ORDER_INVALID_STATUS_TO_IMPORT");
@@ -584,6 +585,7 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString MSG_TICKETS_MIGRATED = new LocalizableString("MSG_TICKETS_MIGRATED");
         public static readonly LocalizableString MSG_TICKET_CASH_DISCOUNT_ESTABLISHED = new LocalizableString("MSG_TICKET_CASH_DISCOUNT_ESTABLISHED");
         public static readonly LocalizableString MSG_TICKET_CASH_DISCOUNT_REMOVED = new LocalizableString("MSG_TICKET_CASH_DISCOUNT_REMOVED");
+        public static readonly LocalizableString MSG_TICKET_CANCELLED = new LocalizableString("MSG_TICKET_CANCELLED");
         public static readonly LocalizableString MSG_TICKET_CLOSED = new LocalizableString("MSG_TICKET_CLOSED");
         public static readonly LocalizableString MSG_TICKET_DISCOUNT_ESTABLISHED = new LocalizableString("MSG_TICKET_DISCOUNT_ESTABLISHED");
         public static readonly LocalizableString MSG_TICKET_DISCOUNT_PERMISSION_NAME = new LocalizableString("MSG_TICKET_DISCOUNT_PERMISSION_NAME");

@@ -16,7 +16,7 @@ namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
     /// Handles a request to cancel delivery notes; the repositories, settings and cost calculator
     /// come in through the constructor.
     /// </summary>
-    public class CancelDeliveryNotesHandler : AutoCommitMessageHandler<CancelDeliveryNotesRequest>
+    public partial class CancelDeliveryNotesHandler : AutoCommitMessageHandler<CancelDeliveryNotesRequest>
     {
         readonly IDeliveryNoteRepository deliveryNoteRepository;
         readonly IUserRepository userRepository;

@@ -17,7 +17,7 @@ namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
     /// Handles cancellation requests for customer sales orders. The handler also reports print
     /// failures back to the caller as a PrintError.
     /// </summary>
-    public class CancelSalesOrderHandler : AutoCommitMessageHandler<CancelSalesOrderRequest>
+    public partial class CancelSalesOrderHandler : AutoCommitMessageHandler<CancelSalesOrderRequest>
     {
         private readonly IPosRepository posRepository;
         private readonly IUserRepository userRepository;

@@ -24,7 +24,7 @@ namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
     /// Cancels a ticket. The repositories are injected through the constructor, and print failures
     /// are turned into a PrintError reply.
     /// </summary>
-    public class CancelTicketHandler : AutoCommitMessageHandler<CancelTicketRequest>
+    public partial class CancelTicketHandler : AutoCommitMessageHandler<CancelTicketRequest>
     {
         readonly IPosRepository posRepository;
         readonly ITicketRepository ticketRepository;

@@ -1,3 +1,4 @@
+using CALVILIO.POS.Bus.Common.Errors;
 using CALVILIO.POS.Bus.Common.Messages;
 using CALVILIO.POS.Bus.Sales.Tickets.Messages;
 using CALVILIO.POS.Common.Documents;

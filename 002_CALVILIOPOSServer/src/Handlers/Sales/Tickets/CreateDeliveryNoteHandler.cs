@@ -27,7 +27,7 @@ using CALVILIO.POS.Common.EntityHelpers.Payment.Interfaces;
 
 namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
 {
-    public class CreateDeliveryNoteHandler : AutoCommitMessageHandler<CreateDeliveryNoteRequest>
+    public partial class CreateDeliveryNoteHandler : AutoCommitMessageHandler<CreateDeliveryNoteRequest>
     {
         private readonly ITicketRepository ticketRepository;
         private readonly IPosRepository posRepository;

@@ -20,7 +20,7 @@ namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
     /// Handles a request to reopen a delivery note. Only the constructor and the audit helper
     /// appear here; the ticket factory argument is accepted but not stored.
     /// </summary>
-    public class ReopenDeliveryNoteHandler : AutoCommitMessageHandler<ReopenDeliveryNoteRequest>
+    public partial class ReopenDeliveryNoteHandler : AutoCommitMessageHandler<ReopenDeliveryNoteRequest>
     {
         private readonly ISystemSettingsDAO settingsDAO;
         private readonly IAuditEventDAO audit;

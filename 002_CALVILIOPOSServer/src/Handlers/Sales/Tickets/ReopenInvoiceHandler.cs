@@ -38,7 +38,7 @@ using CALVILIO.POS.Domain.Series.Interfaces;
 
 namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
 {
-    public class ReopenInvoiceHandler : AutoCommitMessageHandler<ReopenInvoiceRequest>
+    public partial class ReopenInvoiceHandler : AutoCommitMessageHandler<ReopenInvoiceRequest>
     {
         private readonly ISystemSettingsDAO settingsDAO;
         private readonly IAuditEventDAO auditory;

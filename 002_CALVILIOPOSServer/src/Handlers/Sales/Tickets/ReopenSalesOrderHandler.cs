@@ -24,7 +24,7 @@ namespace CALVILIO.POS.Server.Handlers.Sales.Tickets
     /// Handles a request to reopen a sales order. The audit trail, the sales order, ticket and
     /// draft repositories, and the ticket mapper are injected through the constructor.
     /// </summary>
-    public class ReopenSalesOrderHandler : AutoCommitMessageHandler<ReopenSalesOrderRequest>
+    public partial class ReopenSalesOrderHandler : AutoCommitMessageHandler<ReopenSalesOrderRequest>
     {
         private readonly IAuditEventDAO audit;
         private readonly ISalesOrderRepository salesOrderRepository;

@@ -57,13 +57,13 @@ namespace CALVILIO.POS.Server.Handlers.SystemManagement.PriceLists
             // Id 0 marks a new list, as produced by the create and duplicate handlers; any other
             // Id must match a stored list.
             var priceList = dto.Id == 0 
-                ? new PriceList(dto.Name, dto.TicketType.ToEnum<Common.Restaurant.TicketType>())
+                ? new PriceList(dto.Name, dto.TicketType.ToEnum<POS.Common.Restaurant.TicketType>())
                 : repository.FindById(dto.Id);
 
             // Name and ticket type are set again so that edits to an existing list also apply; the
             // name is trimmed, matching how validation compares names.
             priceList.Name = dto.Name.Trim();
-            priceList.TicketType = dto.TicketType.ToEnum<Common.Restaurant.TicketType>();
+            priceList.TicketType = dto.TicketType.ToEnum<POS.Common.Restaurant.TicketType>();
 
             return priceList;
         }

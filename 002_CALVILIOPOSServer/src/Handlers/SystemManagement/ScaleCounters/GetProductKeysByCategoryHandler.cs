@@ -34,7 +34,7 @@ namespace CALVILIO.POS.Server.Handlers.SystemManagement.ScaleCounters
                 {
                     Id = x.Id,
                     Name = x.Name,
-                    FamilyName = x.Name
+                    FamilyName = x.Family != null ? x.Family.Name : ""
                 })
                 .ToArray();
 
