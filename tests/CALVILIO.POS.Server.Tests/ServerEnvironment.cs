@@ -86,20 +86,22 @@ namespace CALVILIO.POS.Server.Tests
                 };
         }
 
+        private static bool databaseCreated;
+
+        /// <summary>Each test run starts from an empty database of its own, created once.</summary>
         private static void EnsureDatabaseExists(string database)
         {
+            if (databaseCreated)
+                return;
             using (var connection = new NpgsqlConnection(ConnectionString("agora")))
             {
                 connection.Open();
-                using (var exists = new NpgsqlCommand("select 1 from pg_database where datname = @name", connection))
-                {
-                    exists.Parameters.AddWithValue("name", database);
-                    if (exists.ExecuteScalar() != null)
-                        return;
-                }
+                using (var drop = new NpgsqlCommand("drop database if exists " + database + " with (force)", connection))
+                    drop.ExecuteNonQuery();
                 using (var create = new NpgsqlCommand("create database " + database, connection))
                     create.ExecuteNonQuery();
             }
+            databaseCreated = true;
         }
 
         private static void EnsureLoginStandIn()
