@@ -37,16 +37,6 @@ namespace CALVILIO.Common.Tests.Services.Impl
         {
         }
     }
-
-    public class Named
-    {
-        public Named(string storeName)
-        {
-            StoreName = storeName;
-        }
-
-        public string StoreName { get; private set; }
-    }
 }
 
 namespace CALVILIO.Common.Tests
@@ -77,18 +67,6 @@ namespace CALVILIO.Common.Tests
 
             IoC.DisposeContainer();
             Assert.Null(IoC.Container);
-        }
-
-        [Fact]
-        public void RegisterDefault_wins_over_later_registrations_and_arguments_may_be_an_anonymous_object()
-        {
-            var container = new WindsorContainer();
-            container.RegisterDefault<IGreeter, LoudGreeter>();
-            container.Register(Component.For<IGreeter>().ImplementedBy<Greeter>(), Component.For<Named>().LifestyleTransient());
-            container.Kernel.Resolver.AddSubResolver(new LogResolver());
-
-            Assert.Equal("HOLA", container.Resolve<IGreeter>().Greet());
-            Assert.Equal("retail", ((Named)container.Resolve(typeof(Named), new { storeName = "retail" })).StoreName);
         }
 
         [Fact]

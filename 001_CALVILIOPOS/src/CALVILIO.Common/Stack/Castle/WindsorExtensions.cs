@@ -10,14 +10,6 @@ namespace CALVILIO.Stack.Castle
 {
     public static class WindsorExtensions
     {
-        /// <summary>Registers TImpl as the default component for TService.</summary>
-        public static IWindsorContainer RegisterDefault<TService, TImpl>(this IWindsorContainer container)
-            where TService : class
-            where TImpl : TService
-        {
-            return container.Register(Component.For<TService>().ImplementedBy<TImpl>().IsDefault());
-        }
-
         /// <summary>
         /// Installs the Windsor XML configuration in the file when it exists; a relative name is
         /// taken from the application folder.
