@@ -910,6 +910,7 @@ namespace CALVILIO.POS.Bus.Common.Messages
     [ProtoInclude(4104, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.ReopenDeliveryNoteResponse))]
     [ProtoInclude(4105, typeof(global::CALVILIO.POS.Bus.Sales.Tickets.Messages.ReopenInvoiceResponse))]
     [ProtoInclude(4106, typeof(global::CALVILIO.POS.Bus.Security.DTOs.ReopenSalesOrderResponse))]
+    [ProtoInclude(4200, typeof(global::CALVILIO.POS.Bus.Licensing.Messages.GetEncryptedCustomerInformationRequest))]
     public partial class AbstractMessage
     {
     }

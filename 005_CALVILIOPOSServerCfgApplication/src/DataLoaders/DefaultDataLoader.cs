@@ -303,7 +303,7 @@ namespace CALVILIO.POS.ServerCfgApplication.DataLoaders
             // The admin starts with the password "123".
             var adminUser = new User(Localize.Text(Const.DEFAULT_DATA_LOADER_ADMIN_USER), "123")
             {
-                Style = { BackColor=Color.White },
+                Style = { BackColor=System.Drawing.Color.White },
                 Profile = profile
             };
 

@@ -19,7 +19,7 @@ namespace CALVILIO.POS.ServerCfgApplication.DataLoaders
     /// catalogue can be added here as another static SampleData property with its own
     /// LocalizableDescription key, following the same pattern.
     /// </summary>
-    public class Sample : DataBuilder
+    public partial class Sample : DataBuilder
     {
         /// <summary>
         /// The attribute supplies the resource key for the text that describes this sample set. The

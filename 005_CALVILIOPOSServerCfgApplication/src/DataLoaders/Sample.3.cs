@@ -10,7 +10,7 @@ namespace CALVILIO.POS.ServerCfgApplication.DataLoaders
     /// Each catalogue is exposed as a static property built with the Family, Product, Pack2x1 and
     /// Discount50 helpers that this class inherits from DataBuilder.
     /// </summary>
-    public class Sample : DataBuilder
+    public partial class Sample : DataBuilder
     {
         /// <summary>
         /// The description is looked up through the TOYSTORE_DATA_BUILDER resource key rather than

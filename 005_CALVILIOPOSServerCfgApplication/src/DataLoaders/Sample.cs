@@ -12,7 +12,7 @@ namespace CALVILIO.POS.ServerCfgApplication.DataLoaders
     /// <summary>
     /// Hace una carga de datos de muestra para poder probar la aplicación.
     /// </summary>
-    public class Sample : DataBuilder
+    public partial class Sample : DataBuilder
     {
         /// <summary>
         /// Carga Data de productos de muestra para una tienda de moda.
@@ -38,137 +38,137 @@ namespace CALVILIO.POS.ServerCfgApplication.DataLoaders
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_1), Color.Yellow)
 
                                         // 12 productos precio normal
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_1), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_2), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_3), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_4), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_5), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_6), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_7), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_8), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_9), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_10), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_11), Color.White, cost: 9.95M, price: 6.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_12), Color.White, cost: 9.95M, price: 6.95M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_1), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_2), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_3), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_4), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_5), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_6), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_7), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_8), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_9), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_10), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_11), Color.White, price: 9.95M, specialPrice: 6.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_12), Color.White, price: 9.95M, specialPrice: 6.95M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_2), Color.Yellow)
         
                                         // 11 productos cost=14.95, price=9.95
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_13), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_14), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_15), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_16), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_17), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_18), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_19), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_20), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_21), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_22), Color.White, cost: 14.95M, price: 9.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_23), Color.White, cost: 14.95M, price: 9.95M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_13), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_14), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_15), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_16), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_17), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_18), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_19), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_20), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_21), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_22), Color.White, price: 14.95M, specialPrice: 9.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_23), Color.White, price: 14.95M, specialPrice: 9.95M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_3), Color.Yellow)
 
                                         // 10 productos cost=10.50, price=7.00
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_24), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_25), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_26), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_27), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_28), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_29), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_30), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_31), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_32), Color.White, cost: 10.5M, price: 7M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_33), Color.White, cost: 10.5M, price: 7M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_24), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_25), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_26), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_27), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_28), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_29), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_30), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_31), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_32), Color.White, price: 10.5M, specialPrice: 7M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_33), Color.White, price: 10.5M, specialPrice: 7M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_4), Color.Yellow)
 
                                         // 7 productos cost=19.95, price=12.50
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_34), Color.White, cost: 19.95M, price: 12.5M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_35), Color.White, cost: 19.95M, price: 12.5M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_36), Color.White, cost: 19.95M, price: 12.5M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_37), Color.White, cost: 19.95M, price: 12.5M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_38), Color.White, cost: 19.95M, price: 12.5M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_39), Color.White, cost: 19.95M, price: 12.5M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_40), Color.White, cost: 19.95M, price: 18.5M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_34), Color.White, price: 19.95M, specialPrice: 12.5M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_35), Color.White, price: 19.95M, specialPrice: 12.5M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_36), Color.White, price: 19.95M, specialPrice: 12.5M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_37), Color.White, price: 19.95M, specialPrice: 12.5M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_38), Color.White, price: 19.95M, specialPrice: 12.5M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_39), Color.White, price: 19.95M, specialPrice: 12.5M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_40), Color.White, price: 19.95M, specialPrice: 18.5M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_5), Color.Yellow)
 
                                         // 17 productos cost=7.50, price=4.00
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_41), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_42), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_43), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_44), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_45), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_46), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_47), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_48), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_49), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_50), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_51), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_52), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_53), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_54), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_55), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_56), Color.White, cost: 7.5M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_57), Color.White, cost: 7.5M, price: 4M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_41), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_42), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_43), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_44), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_45), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_46), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_47), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_48), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_49), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_50), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_51), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_52), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_53), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_54), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_55), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_56), Color.White, price: 7.5M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_57), Color.White, price: 7.5M, specialPrice: 4M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_6), Color.Yellow)
         
                                         // 7 productos en pack 2x1, cost=45.00, price=31.00
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_58), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_58), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_59), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_59), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_60), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_60), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_61), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_61), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_62), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_62), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_63), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_63), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_64), Color.White, cost: 45.00M, price: 31.00M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_64), Color.White, price: 45.00M, specialPrice: 31.00M)
                                             .Pack2x1(),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_7), Color.Yellow)
 
                                         // 8 productos cost=35.95, price=22.95
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_65), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_66), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_67), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_68), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_69), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_70), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_71), Color.White, cost: 35.95M, price: 22.95M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_72), Color.White, cost: 35.95M, price: 22.95M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_65), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_66), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_67), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_68), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_69), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_70), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_71), Color.White, price: 35.95M, specialPrice: 22.95M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_72), Color.White, price: 35.95M, specialPrice: 22.95M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_8), Color.Yellow)
 
                                         // 12 productos cost=8.00, price=4.00
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_73), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_74), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_75), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_76), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_77), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_78), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_79), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_80), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_81), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_82), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_83), Color.White, cost: 8M, price: 4M)
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_84), Color.White, cost: 8M, price: 4M),
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_73), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_74), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_75), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_76), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_77), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_78), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_79), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_80), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_81), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_82), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_83), Color.White, price: 8M, specialPrice: 4M)
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_84), Color.White, price: 8M, specialPrice: 4M),
 
                                         Family(Localize.Text(Const.FASHION_STORE_FAMILY_9), Color.Yellow)
 
                                         // 8 productos con descuento del 50%
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_85), Color.White, cost: 1M, price: 0.5M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_86), Color.White, cost: 2M, price: 1M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_87), Color.White, cost: 1M, price: 0.5M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_88), Color.White, cost: 1M, price: 0.5M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_89), Color.White, cost: 1M, price: 0.5M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_90), Color.White, cost: 2M, price: 1M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_91), Color.White, cost: 2M, price: 1M).Discount50()
-                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_92), Color.White, cost: 12M, price: 7M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_85), Color.White, price: 1M, specialPrice: 0.5M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_86), Color.White, price: 2M, specialPrice: 1M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_87), Color.White, price: 1M, specialPrice: 0.5M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_88), Color.White, price: 1M, specialPrice: 0.5M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_89), Color.White, price: 1M, specialPrice: 0.5M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_90), Color.White, price: 2M, specialPrice: 1M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_91), Color.White, price: 2M, specialPrice: 1M).Discount50()
+                                        .Product(Localize.Text(Const.FASHION_STORE_PRODUCT_92), Color.White, price: 12M, specialPrice: 7M).Discount50()
                                     };
 
 

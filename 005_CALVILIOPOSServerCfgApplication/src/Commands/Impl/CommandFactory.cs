@@ -64,8 +64,8 @@ namespace CALVILIO.POS.ServerCfgApplication.Commands.Impl
             // Any second argument is passed to the container as the lower-cased "storeName"
             // constructor argument, whatever the command.
             object result = commandLineArguments.Length > 1
-                                ? IoC.Container.Resolve(commandType, new {storeName = commandLineArguments[1].ToLower()})
-                                : IoC.Resolve(commandType);
+                                ? global::CALVILIO.Stack.Castle.IoC.Container.Resolve(commandType, new {storeName = commandLineArguments[1].ToLower()})
+                                : global::CALVILIO.Stack.Castle.IoC.Resolve(commandType);
 
             return (ICommand) result;
         }

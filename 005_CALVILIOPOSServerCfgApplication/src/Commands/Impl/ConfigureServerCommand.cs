@@ -29,7 +29,7 @@ namespace CALVILIO.POS.ServerCfgApplication.Commands.Impl
                 UserPassword = string.Empty,
                 TicketWhenPrint = WhenPrint.WhenNextOrder
             };
-            IoC.Resolve<ISessionStore>().Current = session;
+            global::CALVILIO.Stack.Castle.IoC.Resolve<ISessionStore>().Current = session;
         }
         public void Execute()
         {

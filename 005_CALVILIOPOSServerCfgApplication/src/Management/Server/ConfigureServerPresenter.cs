@@ -118,7 +118,7 @@ namespace CALVILIO.POS.ServerCfgApplication.Management.Server
 
             // The restart decision must be computed before the saves below; once the new settings
             // are stored, reloading them would compare equal and never request a restart.
-            var nextAction = ServiceMustBeRestarted(nhSettings, serverSettings, defaultLanguage) ? ConfigureNextAction.RestartPosService : ConfigureNextAction.None;
+            var nextAction = ServiceMustBeRestarted(nhSettings, serverSettings, defaultLanguage) ? ConfigureNextAction.RestartService : ConfigureNextAction.None;
             Result = Result<ConfigureNextAction>.Completed(nextAction);
 
             hibernateSettingsStore.Save(nhSettings);

@@ -85,8 +85,8 @@ namespace CALVILIO.POS.Wizard.Services.Impl
 			{
 				// Each Get call goes back to the repository, so both assignments count only if it
 				// returns the same tracked instance.
-				companyRepository.Get().FiscalName = state.CompanyFiscalName;
-				companyRepository.Get().BusinessName = state.CompanyFiscalName;
+				companyRepository.Get().FiscalName = state.CompanyBusinessName;
+				companyRepository.Get().BusinessName = state.CompanyBusinessName;
 			}
 		}
 

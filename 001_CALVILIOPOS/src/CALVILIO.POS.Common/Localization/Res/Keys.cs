@@ -111,6 +111,7 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString MSG_CONFIGURE_AGORA_TO_START_APPLICATION = new LocalizableString("MSG_CONFIGURE_AGORA_TO_START_APPLICATION");
         public static readonly LocalizableString MSG_CONFIRM_ADMIN_MINI_EXECUTION = new LocalizableString("MSG_CONFIRM_ADMIN_MINI_EXECUTION");
         public static readonly LocalizableString MSG_CONFIRM_EXECUTE_AGORA_MINI = new LocalizableString("MSG_CONFIRM_EXECUTE_AGORA_MINI");
+        public static readonly LocalizableString MSG_CONFIRM_WIZARD_CANCELLATION = new LocalizableString("MSG_CONFIRM_WIZARD_CANCELLATION");
         public static readonly LocalizableString MSG_CONFIRM_WIZARD_EXECUTION = new LocalizableString("MSG_CONFIRM_WIZARD_EXECUTION");
         public static readonly LocalizableString MSG_CONNECTION_RESULT_DATABASE_NOT_FOUND = new LocalizableString("MSG_CONNECTION_RESULT_DATABASE_NOT_FOUND");
         public static readonly LocalizableString MSG_CONNECTION_RESULT_INVALID_CREDENTIALS = new LocalizableString("MSG_CONNECTION_RESULT_INVALID_CREDENTIALS");
@@ -360,6 +361,8 @@ namespace CALVILIO.POS.Common.Localization.Res
         public static readonly LocalizableString MSG_OUTPUT_TRANSACTION_REGISTERED = new LocalizableString("MSG_OUTPUT_TRANSACTION_REGISTERED");
         public static readonly LocalizableString MSG_PACKING_DATE = new LocalizableString("MSG_PACKING_DATE");
         public static readonly LocalizableString MSG_PARTIAL_BALANCE_PRINTED = new LocalizableString("MSG_PARTIAL_BALANCE_PRINTED");
+        public static readonly LocalizableString MSG_PASSWORDS_DO_NOT_MATCH = new LocalizableString("MSG_PASSWORDS_DO_NOT_MATCH");
+        public static readonly LocalizableString MSG_PASSWORD_CANNOT_BE_EMPTY = new LocalizableString("MSG_PASSWORD_CANNOT_BE_EMPTY");
         public static readonly LocalizableString MSG_PAYMENTS = new LocalizableString("MSG_PAYMENTS");
         public static readonly LocalizableString MSG_PAYMENT_METHOD_DELETED = new LocalizableString("MSG_PAYMENT_METHOD_DELETED");
         public static readonly LocalizableString MSG_PAYMENT_METHOD_NAME_SHOULD_BE_UNIQUE = new LocalizableString("MSG_PAYMENT_METHOD_NAME_SHOULD_BE_UNIQUE");

@@ -53,12 +53,12 @@ namespace CALVILIO.POS.Wizard.UI.Pages.MyAgora
 
                     // Only this result gets its own message; any other rejected result returns
                     // false with no message here.
-                    if (result == RegistrationResult.UserAlreadyRegisteredButPasswordIsInvalid)
+                    if (result == RegistrationResult.InvalidPassword)
                     {
                         MessageBox.Show(Localize.Text(Res.Msg.MSG_MY_AGORA_USER_ACCOUNT_ALREADY_EXISTS_BUT_PASSWORD_IS_INVALID, state.MyAgoraUser), Localize.Text(Res.Common.WARNING), MessageBoxIcon.Warning);
                     }
 
-                    return result.IsIn(RegistrationResult.UserSuccessfullyRegistered, RegistrationResult.UserAlreadyRegisteredAndPasswordIsValid);
+                    return result.IsIn(RegistrationResult.UserCreated, RegistrationResult.UserUpdated);
                 }
             }
             catch (Exception ex)

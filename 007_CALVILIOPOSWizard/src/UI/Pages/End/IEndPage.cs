@@ -1,0 +1,10 @@
+namespace CALVILIO.POS.Wizard.UI.Pages.End
+{
+    public interface IEndPage : IWizardPage
+    {
+    }
+
+    public interface IEndPagePresenter : IWizardPagePresenter
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALVILIO.POS.Wizard.UI.Pages.Skin
+{
+    public interface ISelectSkinPage : IWizardPage
+    {
+    }
+
+    public interface ISelectSkinPagePresenter : IWizardPagePresenter
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALVILIO.POS.Wizard.UI.Pages.StockControl
+{
+    public interface IActivateStockControlPage : IWizardPage
+    {
+    }
+
+    public interface IActivateStockControlPagePresenter : IWizardPagePresenter
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CALVILIO.POS.Wizard.UI.Pages.Summary
+{
+    public interface ISummaryPage : IWizardPage
+    {
+    }
+
+    public interface ISummaryPagePresenter : IWizardPagePresenter
+    {
+    }
+}

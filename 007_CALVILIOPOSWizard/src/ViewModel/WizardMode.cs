@@ -1,0 +1,9 @@
+namespace CALVILIO.POS.Wizard.ViewModel
+{
+    public enum WizardMode
+    {
+        Custom,
+        Demo,
+        Import
+    }
+}
